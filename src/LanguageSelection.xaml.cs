@@ -7,6 +7,7 @@ namespace Zalvazo.Branding.Mainstream
     using System.Globalization;
     using Zalvazo.CustomArgs;
     using Zalvazo.ProfileEvents;
+    using Localization = Zalvazo.Localization;
 
     /// <summary>
     /// Interaction logic for LanguageSelection.xaml

@@ -1,0 +1,25 @@
+namespace Zalvazo.Branding.Mainstream.Properties {
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("64")]
+        public double IconSize {
+            get {
+                return ((double)(this["IconSize"]));
+            }
+            set {
+                this["IconSize"] = value;
+            }
+        }
+    }
+}
