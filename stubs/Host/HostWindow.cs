@@ -9,6 +9,7 @@ using Zalvazo.Branding.Mainstream;
 using Zalvazo.CustomArgs;
 using Zalvazo.DeviceSeeds;
 using Zalvazo.Devices;
+using Zalvazo.ProfileEditorControl;
 using Zalvazo.ProfileEvents;
 
 namespace Host
@@ -42,6 +43,7 @@ namespace Host
             m_view.Initialize(null, null);
             AddPages();
             m_view.SeedList = new List<Seed> { m_seed };
+            m_view.SetupCommandSection(new[] { new CommandSection { CommandName = "Left button" } });
 
             PlugInDevice();
             Closed += delegate { m_view.Uninitialize(); };

@@ -1,7 +1,8 @@
 // Stand-in for the host's Windows hook library (Zalvazo.WindowsHook), written from this project's
-// callers. No system hook is installed: HookInvoked is raised only through Invoke, by whoever plays
-// the system's part.
+// callers. No system hook is installed: while installed, HookInvoked is raised on a timer thread
+// every 16 ms, the way a low-level mouse hook reports moves.
 using System;
+using System.Threading;
 
 namespace Zalvazo.WindowsHook
 {
@@ -23,6 +24,8 @@ namespace Zalvazo.WindowsHook
 
     public class Hook
     {
+        private Timer m_timer;
+
         public Hook(HookType type, HookScope scope)
         {
             Type = type;
@@ -33,23 +36,27 @@ namespace Zalvazo.WindowsHook
 
         public HookType Type { get; private set; }
         public HookScope Scope { get; private set; }
-        public bool IsInstalled { get; private set; }
+        public bool IsInstalled { get { return m_timer != null; } }
 
         public void Install()
         {
-            IsInstalled = true;
+            if (m_timer == null)
+                m_timer = new Timer(Invoke, null, 0, 16);
         }
 
         public void Uninstall()
         {
-            IsInstalled = false;
+            if (m_timer == null)
+                return;
+            m_timer.Dispose();
+            m_timer = null;
         }
 
-        /// <summary>Raises HookInvoked while the hook is installed.</summary>
-        public void Invoke()
+        private void Invoke(object state)
         {
-            if (IsInstalled && HookInvoked != null)
-                HookInvoked(this, new HookEventArgs());
+            EventHandler<HookEventArgs> handler = HookInvoked;
+            if (handler != null)
+                handler(this, new HookEventArgs());
         }
     }
 }
