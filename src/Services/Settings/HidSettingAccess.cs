@@ -10,7 +10,7 @@ namespace Zalvazo.Branding.Mainstream.Services.Settings
       public event EventHandler<SettingChangedArgs> SettingChanged;
       private readonly IHidDpiHardwareService m_hardwareService;
 
-      public HidSettingAccess() : this(new HidDpiHardwareService()) { }
+      public HidSettingAccess() : this(new HidDpiHardwareService()) { m_hardwareService.Initialize(); }
       public HidSettingAccess(IHidDpiHardwareService hardwareService)
       {
          m_hardwareService = hardwareService;
