@@ -55,6 +55,7 @@ namespace Host
             AddProfileExplorerPage(m_view);
             AddDevicePage(m_view);
             AddSettingsPage(m_view);
+            FillSupportPage(m_view);
 
             PackageUpdate update = new PackageUpdate();
             m_view.AddPage(int.MaxValue).Content = update;

@@ -7,14 +7,14 @@ namespace Zalvazo.Internet
 {
     public static class Url
     {
-        /// <summary>True when the address answers a request with a success status (a file address: when the file exists).</summary>
+        /// <summary>True when the address answers a request with a success status (a file address: when the file or folder exists).</summary>
         public static bool Exists(string url)
         {
             try
             {
                 Uri uri = new Uri(url);
                 if (uri.IsFile)
-                    return System.IO.File.Exists(uri.LocalPath);
+                    return System.IO.File.Exists(uri.LocalPath) || System.IO.Directory.Exists(uri.LocalPath);
 
                 using (HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
                 using (HttpResponseMessage response = client.Send(new HttpRequestMessage(HttpMethod.Head, uri)))
