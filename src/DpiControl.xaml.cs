@@ -8,7 +8,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
 using Zalvazo.Branding.Mainstream;
-using Zalvazo.Branding.Mainstream.Common;
 using Zalvazo.Localization;
 using PR0FILEEDITORFORMS = Pr0fileEditorForms;
 

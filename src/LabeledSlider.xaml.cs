@@ -3,6 +3,7 @@ namespace Zalvazo.Branding.Mainstream
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Input;
     using System.ComponentModel;
 
     /// <summary>
@@ -136,5 +137,22 @@ namespace Zalvazo.Branding.Mainstream
         }
        
         #endregion public properties
+
+        /// <summary>
+        /// Hands a mouse wheel turn from the host control to the inner slider: one small step
+        /// up or down, in the direction the wheel turned.
+        /// </summary>
+        public void SendMouseWheelArgs(MouseWheelEventArgs e)
+        {
+            if (e.Delta > 0)
+            {
+                Slider.IncreaseSmall.Execute(null, w_slider);
+            }
+            else if (e.Delta < 0)
+            {
+                Slider.DecreaseSmall.Execute(null, w_slider);
+            }
+            e.Handled = true;
+        }
     }
 }
