@@ -1,6 +1,7 @@
 // Stand-in for the host program: places the device page - one of each device control that nothing
 // in the plug-in creates - and sets each up as the host does for a mouse.
 using System.Collections.Generic;
+using System.Windows;
 using System.Windows.Controls;
 using Zalvazo.Branding.Mainstream;
 using Zalvazo.Branding.Mainstream.Components.DpiMultiply;
@@ -63,6 +64,53 @@ namespace Host
             for (int shift = 1; shift <= 3; ++shift)
                 ProfileParts.Instance.ShiftList.Add(new BraveRia.Schema.SD.Shift { Name = "Mode " + shift });
             EventsInstance.Events.NewProfileData.Broadcast(new NewProfileDataArgs());
+
+            // Sensor: lift-off height per sensor, damping, angle snap, precision aim, poll rate.
+            LiftHeightWithSlider lift = new LiftHeightWithSlider { DistanceMultiplier = 2 };
+            lift.Slider.Maximum = 5;
+            lift.Slider.Title = "Lift-off height";
+            lift.Value = 2;
+            page.Children.Add(lift);
+            page.Children.Add(new LiftHeight_PLN2036 { Value = Zalvazo.Devices.Sensors.PLN2036.LiftHeight.Distance.THREE_POINT_FIVE_MM });
+            page.Children.Add(new LiftHeight_PMW3310 { Minimum = 1, Maximum = 5, MinimumText = "1 mm", MaximumText = "5 mm", DistanceMultiplier = 2, IsCalibrated = true, Value = 2 });
+            LiftHeight_PMW3360 pmw3360 = new LiftHeight_PMW3360 { Value = Zalvazo.Devices.Sensors.PMW3360.LiftHeight.Distance.Distance2 };
+            pmw3360.SetCALIBRATState(LiftHeight_PMW3360.CALIBRATState.CALIBRATED);
+            page.Children.Add(pmw3360);
+            LiftHeight_PMW3389 pmw3389 = new LiftHeight_PMW3389 { Value = Zalvazo.Devices.Sensors.PMW3389.LiftHeight.Distance.Distance1 };
+            pmw3389.SetCALIBRATState(LiftHeight_PMW3389.CALIBRATState.CALIBRATING);
+            page.Children.Add(pmw3389);
+            SensorDamping damping = new SensorDamping { Value = Zalvazo.Devices.Sensors.SensorDamping.DampingLevel.Low };
+            damping.ApplyLocalizationStrings();
+            page.Children.Add(damping);
+            AngleSnap angleSnap = new AngleSnap { IsAngleSnapOn = false };
+            angleSnap.ApplyLocalizationStrings();
+            page.Children.Add(angleSnap);
+            page.Children.Add(new PrecisionAim { TitleLocalization = "PrecisionAim", Value = 30 });
+            page.Children.Add(new PollRate { Value = Zalvazo.Devices.Sensors.PollRate.Hz.Int1000 });
+
+            // Power: battery with time left, power consumption, LED sleep timer, a general timer.
+            BatteryWithTime battery = new BatteryWithTime { Percentage = 70, MinutesLeft = 1501, ShowingTime = true };
+            battery.ApplyLocalizationStrings();
+            page.Children.Add(battery);
+            PowerConsumption power = new PowerConsumption { Value = Zalvazo.Devices.Sensors.PowerConsumption.PowerLevel.Medium };
+            power.ApplyLocalizationStrings();
+            page.Children.Add(power);
+            page.Children.Add(new LedSleepTimer { MaximumTimeout = 300, Value = 60 });
+            page.Children.Add(new AdjustableTimer { Title = "Timer", MaximumTimeout = 600, TickFrequency = 60, Value = 125 });
+
+            // Colour: the chip shows the colour applied in the picker; clicking it loads the picker.
+            ColourBarButton colourButton = new ColourBarButton { HorizontalAlignment = HorizontalAlignment.Left };
+            ColourPicker picker = new ColourPicker();
+            picker.Loaded += delegate { picker.Colour = colourButton.Colour; };
+            picker.Apply += (sender, e) => colourButton.Colour = e.Colour;
+            picker.Cancel += delegate { picker.Colour = colourButton.Colour; };
+            colourButton.Click += delegate { picker.Colour = colourButton.Colour; };
+            page.Children.Add(colourButton);
+            page.Children.Add(picker);
+
+            // Page pips.
+            page.Children.Add(new PagePips { Count = 5, Selected = 1, PipMargin = new Thickness(2) });
+            page.Children.Add(new PagePipsWithArrows { Count = 5, Selected = 1 });
         }
     }
 }
