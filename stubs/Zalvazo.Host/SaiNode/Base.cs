@@ -26,7 +26,7 @@ namespace SaiNode
         /// <summary>False keeps the node (and its children) out of the saved file.</summary>
         public bool Save { get; set; }
 
-        /// <summary>Setting the parent moves the node to the end of the new parent's children.</summary>
+        /// <summary>Setting the parent moves the node to the end of the new parent's children; a node given a parent is saved with it.</summary>
         public Base Parent
         {
             get { return m_parent; }
@@ -38,7 +38,10 @@ namespace SaiNode
                     m_parent.m_children.Remove(this);
                 m_parent = value;
                 if (m_parent != null)
+                {
                     m_parent.m_children.Add(this);
+                    Save = true;
+                }
             }
         }
 
