@@ -1193,7 +1193,7 @@ namespace Zalvazo.Branding.Mainstream
             {
                 foreach (String dir in dirs.ToArray())
                 {
-                    if (String.Compare((String)diritem.Tag, dir, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
+                    if (String.Compare(diritem.Path, dir, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
                     {
                         diritems.Remove(diritem);
                         dirs.Remove(dir);

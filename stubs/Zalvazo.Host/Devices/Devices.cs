@@ -18,6 +18,7 @@ namespace Zalvazo.Devices
             internal uint Pid;
             internal int FeatureReportByteLength;
             internal readonly Dictionary<byte, byte[]> FeatureReports = new Dictionary<byte, byte[]>();
+            internal string Profile = string.Empty;
         }
 
         internal static readonly Dictionary<string, Connection> s_bus = new Dictionary<string, Connection>(StringComparer.OrdinalIgnoreCase);
@@ -55,9 +56,23 @@ namespace Zalvazo.Devices
         public DpiDevice(string linkName) : base(linkName) { }
     }
 
-    public class TorontoDevice : Device
+    public class TorontoDevice : Device, IDisposable
     {
         public TorontoDevice(string linkName) : base(linkName) { }
+
+        /// <summary>The profile file the device runs (empty for none), as the host last wrote it.</summary>
+        public string Profile
+        {
+            get { return m_connection.Profile; }
+            set { m_connection.Profile = value ?? string.Empty; }
+        }
+
+        public bool IsProfileActive { get { return Profile.Length > 0; } }
+
+        public void Dispose()
+        {
+            Close();
+        }
     }
 
     public class HidCapabilities

@@ -1,24 +1,24 @@
 // Stand-in for the host's helper library (Zalvazo.Helpers), written from this project's callers.
 using System;
 using System.IO;
-using System.Threading;
+using System.Windows.Threading;
 using System.Windows.Media.Imaging;
 
 namespace Zalvazo.Helpers
 {
-    /// <summary>Runs a delegate on the thread that created this helper (the UI thread).</summary>
+    /// <summary>Runs a delegate on the thread that created this helper (the UI thread), also when that thread's dispatcher is not running yet.</summary>
     public class Threading
     {
         public delegate void ThreadSafeDelegateNoArgs();
 
-        private readonly SynchronizationContext m_context = SynchronizationContext.Current;
+        private readonly Dispatcher m_dispatcher = Dispatcher.CurrentDispatcher;
 
         public void MakeThreadSafe(ThreadSafeDelegateNoArgs method)
         {
-            if (m_context == null || SynchronizationContext.Current == m_context)
+            if (m_dispatcher.CheckAccess())
                 method();
             else
-                m_context.Post(state => method(), null);
+                m_dispatcher.BeginInvoke(method);
         }
     }
 

@@ -31,7 +31,7 @@ namespace Zalvazo.ProfileEditorControl
 
         public Profile CurrentProfile { get { return Doc.Root; } }
 
-        /// <summary>Raised when a document was opened or created.</summary>
+        /// <summary>Raised when a document was opened or created; the host's NewProfileData event follows it.</summary>
         public event EventHandler NewDoc;
 
         /// <summary>Raised before the document is written, with the path it goes to.</summary>
@@ -42,6 +42,7 @@ namespace Zalvazo.ProfileEditorControl
             IsDirty = false;
             if (NewDoc != null)
                 NewDoc(this, EventArgs.Empty);
+            Zalvazo.ProfileEvents.EventsInstance.Events.NewProfileData.Broadcast(new Zalvazo.CustomArgs.NewProfileDataArgs());
         }
 
         public void OnSavingDoc(string path)
