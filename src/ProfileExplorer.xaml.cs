@@ -32,7 +32,7 @@ namespace Zalvazo.Branding.Mainstream
 
 		#region IStatics
 
-		private ProfileItem s_selectedProfileItem;
+		private Profiles.ProfileItem s_selectedProfileItem;
 		private string s_profileRootDirectory;
 
 		#endregion
@@ -43,7 +43,7 @@ namespace Zalvazo.Branding.Mainstream
 		private string m_profileLinksFilename;
 		private DateTime m_lastProfileDirectoryUpdate;
 		private Stack<string> m_history;
-		private ProfileItem m_profiledProfileItem = null;
+		private Profiles.ProfileItem m_profiledProfileItem = null;
 
 		private readonly System.Timers.Timer m_profileScanTimer = new System.Timers.Timer(PROFILE_SCAN_TICK);
 
@@ -111,7 +111,7 @@ namespace Zalvazo.Branding.Mainstream
 
 		private void Event_NewProfileData(NewProfileDataArgs args)
 		{
-			foreach(ProfileItem pi in w_profileStack.Children)
+			foreach(Profiles.ProfileItem pi in w_profileStack.Children)
 			{
 				if(String.Compare(pi.Filename, this.LoadedProfileFileName, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
 				{
@@ -197,7 +197,7 @@ namespace Zalvazo.Branding.Mainstream
 
 		#region IProperties
 
-		public ProfileItem DefaultProfile
+		public Profiles.ProfileItem DefaultProfile
 		{
 			get; private set;
 		}
@@ -249,16 +249,16 @@ namespace Zalvazo.Branding.Mainstream
                // added later receive it in AddProfileToProfileList.
                foreach(UIElement ui in  w_profileStack.Children)
                 {
-                    if(ui is ProfileItem)
+                    if(ui is Profiles.ProfileItem)
                     {
-                        ProfileItem profileItem = ui as ProfileItem;
+                        Profiles.ProfileItem profileItem = ui as Profiles.ProfileItem;
                         profileItem.LinkCollection = m_profileLinkCollection;
                     }
                 }
             }
         }
 
-		public ProfileItem LoadedProfileItem
+		public Profiles.ProfileItem LoadedProfileItem
 		{
 			get
 			{
@@ -417,7 +417,7 @@ namespace Zalvazo.Branding.Mainstream
 				{
 					// The loaded item is kept alive because LoadedProfileItem still refers to it,
 					// and it is re-added below when its file is still present.
-					foreach(ProfileItem pi in w_profileStack.Children)
+					foreach(Profiles.ProfileItem pi in w_profileStack.Children)
 					{
 						if(this.LoadedProfileItem != pi)
 						{
@@ -430,8 +430,8 @@ namespace Zalvazo.Branding.Mainstream
 				else
 				{
 					// strip out duplicates
-					List<ProfileItem> profileItemList = new List<ProfileItem>();
-					foreach(ProfileItem pi in w_profileStack.Children)
+					List<Profiles.ProfileItem> profileItemList = new List<Profiles.ProfileItem>();
+					foreach(Profiles.ProfileItem pi in w_profileStack.Children)
 					{
 						profileItemList.Add(pi);
 					}
@@ -439,7 +439,7 @@ namespace Zalvazo.Branding.Mainstream
 					// Both lists are iterated over snapshots because matches are removed while
 					// looping. After this pass, profileList holds only the new files and
 					// profileItemList holds only the items whose files are gone.
-					foreach(ProfileItem pi in profileItemList.ToArray())
+					foreach(Profiles.ProfileItem pi in profileItemList.ToArray())
 					{
 						foreach(string profile in profileList.ToArray())
 						{
@@ -452,7 +452,7 @@ namespace Zalvazo.Branding.Mainstream
 						}
 					}
 					// strip out missing files
-					foreach(ProfileItem pi in profileItemList)
+					foreach(Profiles.ProfileItem pi in profileItemList)
 					{
 						// Clears the selection before the item is removed, so LoadedProfileItem
 						// never points at a disposed control.
@@ -485,7 +485,7 @@ namespace Zalvazo.Branding.Mainstream
 					}
 					else
 					{
-						var newProfile = new ProfileItem(this.Mediator.Clone());
+						var newProfile = new Profiles.ProfileItem(this.Mediator.Clone());
 						newProfile.Filename = profile;
 						this.AddProfileToProfileList(newProfile);
 					}
@@ -494,7 +494,7 @@ namespace Zalvazo.Branding.Mainstream
 				// Reselects the item whose path exactly matches the document currently open.
 				if(!String.IsNullOrEmpty(this.LoadedProfileFileName))
 				{
-					foreach(ProfileItem pi in w_profileStack.Children)
+					foreach(Profiles.ProfileItem pi in w_profileStack.Children)
 					{
 						if(String.CompareOrdinal(pi.Filename, this.LoadedProfileFileName) == 0)
 						{
@@ -508,7 +508,7 @@ namespace Zalvazo.Branding.Mainstream
 				// always ends up with a profile being loaded.
 				if(w_profileStack.Children.Count > 0 && this.LoadedProfileItem == null)
 				{
-                    ProfileItem pi = w_profileStack.Children[w_profileStack.Children.Count - 1] as ProfileItem;
+                    Profiles.ProfileItem pi = w_profileStack.Children[w_profileStack.Children.Count - 1] as Profiles.ProfileItem;
                     pi.Load();
 				}
 			}
@@ -558,7 +558,7 @@ namespace Zalvazo.Branding.Mainstream
 			{
 				foreach(string dir in directoryList.ToArray())
 				{
-					if(String.Compare((string)di.Tag, dir, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
+					if(String.Compare(di.Path, dir, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
 					{
 						controlList.Remove(di);
 						directoryList.Remove(dir);
@@ -589,12 +589,12 @@ namespace Zalvazo.Branding.Mainstream
 
 		#region AddProfileToProfileList
 
-		private void AddProfileToProfileList(ProfileItem profileItem)
+		private void AddProfileToProfileList(Profiles.ProfileItem profileItem)
 		{
 			this.AddProfileToProfileList(profileItem, -1);
 		}
 
-		private void AddProfileToProfileList(ProfileItem profileItem, int index)
+		private void AddProfileToProfileList(Profiles.ProfileItem profileItem, int index)
 		{
 			if(index < 0)
 			{
@@ -667,9 +667,9 @@ namespace Zalvazo.Branding.Mainstream
 			{
 				foreach(UIElement ui in w_profileStack.Children)
 				{
-					if(ui is ProfileItem)
+					if(ui is Profiles.ProfileItem)
 					{
-						ProfileItem pi = ui as ProfileItem;
+						Profiles.ProfileItem pi = ui as Profiles.ProfileItem;
 						if(String.Compare(pi.Filename, profiledFileName, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
 						{
 							if(m_profiledProfileItem != null)
@@ -731,7 +731,7 @@ namespace Zalvazo.Branding.Mainstream
 
 			if(this.DefaultProfile == null)
 			{
-				this.DefaultProfile = new ProfileItem(this.Mediator.Clone());
+				this.DefaultProfile = new Profiles.ProfileItem(this.Mediator.Clone());
 			}
 
 			this.DefaultProfile.Filename = filename;

@@ -236,7 +236,7 @@ namespace Zalvazo.Branding.Mainstream
                 }
 
                 //if the file is not there, remove ability to click this
-                if (String.IsNullOrEmpty(m_filename) || !File.Exists(m_filename))
+                if (String.IsNullOrEmpty(m_filename) || !System.IO.File.Exists(m_filename))
                 {
                     Visibility = Visibility.Hidden;
                 }

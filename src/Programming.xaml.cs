@@ -400,7 +400,7 @@ namespace Zalvazo.Branding.Mainstream
             {
                 profileFilename = m_profileWorkingDirectory + "\\" + Localize.Untitled + ((count == 0) ? String.Empty : count.ToString()) + "." + Folders.Pr0fileExtension;
 
-                if (!File.Exists(profileFilename))
+                if (!System.IO.File.Exists(profileFilename))
                 {
                     ProfileItem profileItem = new ProfileItem();
                     profileItem.Filename = profileFilename;
@@ -665,7 +665,7 @@ namespace Zalvazo.Branding.Mainstream
             // a user's edits to that file are never overwritten here.
             String filename = m_profileRootDirectory + "\\" + DefaultProfileFilename + "." + Folders.Pr0fileExtension;
 
-            if (!File.Exists(filename))
+            if (!System.IO.File.Exists(filename))
             {
                 StreamWriter writer = new StreamWriter(filename, false, Encoding.Unicode);
                 writer.Write(m_defaultProfile);
@@ -747,7 +747,7 @@ namespace Zalvazo.Branding.Mainstream
 
             // Add Favoriates
 
-            if (File.Exists(FavoritesFullFilename))
+            if (System.IO.File.Exists(FavoritesFullFilename))
             {
                 Dictionary<String, List<CommandData>> data = XmlSerialization.DataFrom(FavoritesFullFilename, XmlSerialization.ReadType.File);
                 // Only a file holding exactly one group counts as favourites; its key becomes the

@@ -23,6 +23,17 @@ namespace Zalvazo.Branding.Mainstream
             this.InitializeComponent();
         }
 
+        /// <summary>
+        /// A tile for a folder or for a shortcut (.lnk) to one, named after the file.
+        /// </summary>
+        public DirectoryItem( string path ) : this()
+        {
+            Path = path;
+            DisplayName = IsShortcut ? System.IO.Path.GetFileNameWithoutExtension( path ) : System.IO.Path.GetFileName( path );
+            if ( IsShortcut )
+                Image = Zalvazo.Helpers.ImageHelpers.ConvertToBitmapSource( Components.ProfileExplorer.Resource.FolderShortcut );
+        }
+
         public event RoutedEventHandler Click
         {
             add { AddHandler( ClickEvent, value ); }
@@ -41,6 +52,19 @@ namespace Zalvazo.Branding.Mainstream
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// The folder a shortcut points to, otherwise Path.
+        /// </summary>
+        public string ResolvedPath
+        {
+            get { return IsShortcut ? Zalvazo.File.Shortcut.GetShortcutInformation( Path ).TargetPath : Path; }
+        }
+
+        private bool IsShortcut
+        {
+            get { return string.Equals( System.IO.Path.GetExtension( Path ), ".lnk", System.StringComparison.OrdinalIgnoreCase ); }
         }
 
         [System.ComponentModel.CategoryAttribute( "Directory" )]

@@ -98,12 +98,12 @@ namespace Zalvazo.Branding.Mainstream
             {
                 if (!String.IsNullOrEmpty(m_driverDownload.Tag as string))
                 {
-                    File.Delete(m_driverDownload.Tag as string);
+                    System.IO.File.Delete(m_driverDownload.Tag as string);
                 }
 
                 if (!String.IsNullOrEmpty(m_softwareDownload.Tag as string))
                 {
-                    File.Delete(m_softwareDownload.Tag as string);
+                    System.IO.File.Delete(m_softwareDownload.Tag as string);
                 }
             }
             catch 

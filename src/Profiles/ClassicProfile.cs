@@ -601,7 +601,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 		void UpdateDefaultProfileFromRegistry()
 		{
 			string defaultProfile = null;
-			if ( Registry.GetStartupProfile( Mainstream.Alias, ref defaultProfile ) )
+			if ( Registry.GetStartupProfile( Mainstream.Alias, out defaultProfile ) )
 				SetDefaultProfileChecked( defaultProfile );
 		}
 
@@ -681,7 +681,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 		void Event_ContextMenu_Opened( object sender, System.Windows.RoutedEventArgs e )
 		{
 			string defaultProfile = string.Empty;
-			if ( Registry.GetStartupProfile( Mainstream.Alias, ref defaultProfile ) )
+			if ( Registry.GetStartupProfile( Mainstream.Alias, out defaultProfile ) )
 			{
 				bool isDefaultProfile = ( string.Compare( m_filename, defaultProfile ) == 0 );
 

@@ -130,7 +130,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 
                 // An item whose file is null, empty or not on disk is collapsed. Load makes it
                 // visible again without checking the file.
-                if ( string.IsNullOrEmpty(Mediator.Filename) || File.Exists(Mediator.Filename) == false)
+                if ( string.IsNullOrEmpty(Mediator.Filename) || System.IO.File.Exists(Mediator.Filename) == false)
                 {
                     this.Visibility = Visibility.Collapsed;
                 }
@@ -503,7 +503,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 string newFile = Path.GetDirectoryName(Filename) + "\\" + newName + Path.GetExtension(Filename);
                 // File.Move throws if the target already exists or the source is missing. The
                 // catch below shows the message and keeps the box open.
-                File.Move(Filename, newFile);
+                System.IO.File.Move(Filename, newFile);
 
                 // Change the filename - this will call the Mediator to change the name
                 // on the control too.

@@ -6,10 +6,13 @@ namespace Zalvazo.Helpers
 {
     public static class FileIcon
     {
+        /// <summary>Callers write either LARGE/SMALL or Large/Small.</summary>
         public enum Size
         {
             LARGE,
-            SMALL
+            SMALL,
+            Large = LARGE,
+            Small = SMALL
         }
 
         /// <summary>The icon the system shows for the file (16 x 16 for SMALL); null when it has none.</summary>

@@ -27,7 +27,7 @@ namespace Zalvazo.Internet
                 try
                 {
                     using (Stream input = OpenRead(source))
-                    using (Stream output = File.Create(destination))
+                    using (Stream output = System.IO.File.Create(destination))
                     {
                         byte[] buffer = new byte[64 * 1024];
                         int read;
@@ -56,7 +56,7 @@ namespace Zalvazo.Internet
         internal static Stream OpenRead(Uri source)
         {
             if (source.IsFile)
-                return File.OpenRead(source.LocalPath);
+                return System.IO.File.OpenRead(source.LocalPath);
 
             HttpClient client = new HttpClient();
             return client.GetStreamAsync(source).GetAwaiter().GetResult();

@@ -10,7 +10,8 @@ namespace Pr0fileEditorForms
         public enum FolderID
         {
             PublicPictures = Environment.SpecialFolder.CommonPictures,
-            CSIDL_APPDATA_PROGRAMS = Environment.SpecialFolder.Programs
+            CSIDL_APPDATA_PROGRAMS = Environment.SpecialFolder.Programs,
+            DESKTOP = Environment.SpecialFolder.DesktopDirectory
         }
     }
 

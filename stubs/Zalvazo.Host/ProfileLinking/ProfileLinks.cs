@@ -12,7 +12,7 @@ namespace Zalvazo.ProfileLinking
         /// <summary>Program is the full path of an existing program file, empty otherwise.</summary>
         public ProfileLink(string program, string profile)
         {
-            Program = !string.IsNullOrEmpty(program) && File.Exists(program) ? Path.GetFullPath(program) : string.Empty;
+            Program = !string.IsNullOrEmpty(program) && System.IO.File.Exists(program) ? Path.GetFullPath(program) : string.Empty;
             Profile = profile;
         }
 
@@ -45,9 +45,9 @@ namespace Zalvazo.ProfileLinking
         {
             m_filename = filename;
             m_links.Clear();
-            if (!File.Exists(filename))
+            if (!System.IO.File.Exists(filename))
                 return;
-            foreach (string line in File.ReadAllLines(filename))
+            foreach (string line in System.IO.File.ReadAllLines(filename))
             {
                 string[] parts = line.Split('|');
                 if (parts.Length == 2)
@@ -60,7 +60,7 @@ namespace Zalvazo.ProfileLinking
             List<string> lines = new List<string> { Section };
             foreach (ProfileLink link in m_links)
                 lines.Add(link.Program + "|" + link.Profile);
-            File.WriteAllLines(m_filename, lines);
+            System.IO.File.WriteAllLines(m_filename, lines);
         }
 
         /// <summary>False (and nothing added) when the same program is already linked to the same profile.</summary>
