@@ -204,7 +204,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 Delegate[] d = handler.GetInvocationList();
                 foreach (Delegate eh in d)
                 {
-                    mediatorHandler = (EventHandler<HandledEventArgs>)(Delegate.Combine(mediatorHandler, handler));
+                    mediatorHandler = (EventHandler<HandledEventArgs>)(Delegate.Combine(mediatorHandler, eh));
                 }
             }
         }
@@ -221,7 +221,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 Delegate[] d = handler.GetInvocationList();
                 foreach (Delegate eh in d)
                 {
-                    mediatorHandler = (EventHandler)(Delegate.Combine(mediatorHandler, handler));
+                    mediatorHandler = (EventHandler)(Delegate.Combine(mediatorHandler, eh));
                 }
             }
         }

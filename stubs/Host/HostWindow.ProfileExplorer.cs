@@ -1,8 +1,12 @@
 // Stand-in for the host program: places the ProfileExplorer pane on a page of its own, with its own
-// profile folder and links file, and sets it going.
+// profile folder and links file, and sets it going. Its rows are remote profiles whose Apply the host
+// takes over: it loads the profile and writes it to the device itself.
 using System;
 using System.IO;
 using Zalvazo.Branding.Mainstream;
+using Zalvazo.Branding.Mainstream.Profiles;
+using Zalvazo.Devices;
+using Zalvazo.ProfileEditorControl;
 using Zalvazo.ProfileEvents;
 
 namespace Host
@@ -21,6 +25,17 @@ namespace Host
             explorer.DefaultProfileData = DefaultProfileData();
             explorer.ProfileLinksFilename = Path.Combine(ExplorerFolder, "ProfileLinks.ini");
             explorer.Device = OpenTorontoDevice();
+            RemoteProfile mediator = new RemoteProfile();
+            mediator.ApplyProfile += (sender, args) =>
+            {
+                TorontoDevice device = OpenTorontoDevice();
+                if (device == null)
+                    return;
+                ((RemoteProfile)sender).Load();
+                device.Profile = ProfileDoc.Instance.Profile.Doc.Title.Path;
+                args.Handled = true;
+            };
+            explorer.Mediator = mediator;
             EventsInstance.Events.DeviceChanged.Register(delegate { explorer.Device = OpenTorontoDevice(); });
 
             explorer.Initialize();

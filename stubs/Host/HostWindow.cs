@@ -43,7 +43,6 @@ namespace Host
             m_view.Initialize(null, null);
             AddPages();
             m_view.SeedList = new List<Seed> { m_seed };
-            m_view.SetupCommandSection(new[] { new CommandSection { CommandName = "Left button" } });
 
             PlugInDevice();
             Closed += delegate { m_view.Uninitialize(); };
