@@ -9,7 +9,6 @@ using Zalvazo.Branding.Mainstream;
 using Zalvazo.CustomArgs;
 using Zalvazo.DeviceSeeds;
 using Zalvazo.Devices;
-using Zalvazo.ProfileEditorControl;
 using Zalvazo.ProfileEvents;
 
 namespace Host

@@ -43,11 +43,9 @@ namespace Zalvazo.Devices
         public string LinkName { get { return m_connection.LinkName; } }
         public uint Vid { get { return m_connection.Vid; } }
         public uint Pid { get { return m_connection.Pid; } }
-        public bool IsOpen { get; private set; } = true;
-
+        /// <summary>Nothing is held open on the simulated bus.</summary>
         public void Close()
         {
-            IsOpen = false;
         }
     }
 

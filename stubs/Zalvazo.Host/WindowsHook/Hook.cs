@@ -28,15 +28,9 @@ namespace Zalvazo.WindowsHook
 
         public Hook(HookType type, HookScope scope)
         {
-            Type = type;
-            Scope = scope;
         }
 
         public event EventHandler<HookEventArgs> HookInvoked;
-
-        public HookType Type { get; private set; }
-        public HookScope Scope { get; private set; }
-        public bool IsInstalled { get { return m_timer != null; } }
 
         public void Install()
         {
