@@ -18,7 +18,9 @@ namespace Host
         partial void AddDevicePage(Mainstream view)
         {
             StackPanel page = new StackPanel();
-            view.AddPage(int.MaxValue).Content = new ScrollViewer { Content = page };
+            AddPage(view, "Device", new ScrollViewer { Content = page });
+            // On a page of its own: its DPI controls share the radio group name of the page's DpiControl.
+            AddPage(view, "Test", new Test());
 
             // DPI: four modes, 200 to 8200 in steps of 50.
             DpiControl dpi = new DpiControl { DpiModes = 4, DpiStep = 50, DpiMinimum = 200, DpiMaximum = 8200 };
@@ -34,7 +36,6 @@ namespace Host
             multiply.MultipliedDpiValues = multiplied;
             page.Children.Add(dpi);
             page.Children.Add(multiply);
-            page.Children.Add(new Test());
 
             Rotax rotax = new Rotax { Minimum = -30, Maximum = 30, MinimumText = "-30" + Rotax.DEGREE_SYMBOL, MaximumText = "30" + Rotax.DEGREE_SYMBOL, TickFrequency = 5, Backdrop = Rotax.DegreeBackgorunds._30Degrees, Value = 0 };
             page.Children.Add(rotax);
@@ -44,7 +45,8 @@ namespace Host
             sensitivity.YAxisValue = 10;
             page.Children.Add(sensitivity);
 
-            // The combos are filled when their template is applied, so the selections follow on Loaded.
+            // The combos are filled when their template is applied, so the selections follow on the
+            // first Loaded; Loaded comes again each time the tab is shown.
             MouseAxisAssignment axes = new MouseAxisAssignment();
             ACPanAssignment pan = new ACPanAssignment();
             for (ushort id = 1; id <= 3; ++id)
@@ -54,8 +56,16 @@ namespace Host
                 pan.AddScrollLeftItem(id, "Action " + id);
                 pan.AddScrollRightItem(id, "Action " + id);
             }
-            axes.Loaded += delegate { axes.SelectedXAxisId = 1; axes.SelectedYAxisId = 2; };
-            pan.Loaded += delegate { pan.ScrollLeftId = 1; pan.ScrollRightId = 2; };
+            RoutedEventHandler selectOnce = null;
+            selectOnce = delegate
+            {
+                page.Loaded -= selectOnce;
+                axes.SelectedXAxisId = 1;
+                axes.SelectedYAxisId = 2;
+                pan.ScrollLeftId = 1;
+                pan.ScrollRightId = 2;
+            };
+            page.Loaded += selectOnce;
             page.Children.Add(axes);
             page.Children.Add(pan);
 

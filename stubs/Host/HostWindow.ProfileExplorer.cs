@@ -18,7 +18,7 @@ namespace Host
         partial void AddProfileExplorerPage(Mainstream view)
         {
             ProfileExplorer explorer = new ProfileExplorer();
-            view.AddPage(int.MaxValue).Content = explorer;
+            AddPage(view, "Profiles", explorer);
 
             Directory.CreateDirectory(ExplorerFolder);
             explorer.ProfileRootDirectory = ExplorerFolder;
@@ -31,10 +31,18 @@ namespace Host
                 TorontoDevice device = OpenTorontoDevice();
                 if (device == null)
                     return;
+                // Only a row whose file opened is written; a failed open leaves the previous document.
+                bool opened = false;
+                EventHandler onNewDoc = delegate { opened = true; };
+                ProfileDoc.Instance.Profile.NewDoc += onNewDoc;
                 ((RemoteProfile)sender).Load();
-                device.Profile = ProfileDoc.Instance.Profile.Doc.Title.Path;
+                ProfileDoc.Instance.Profile.NewDoc -= onNewDoc;
+                if (opened)
+                    device.Profile = ProfileDoc.Instance.Profile.Doc.Title.Path;
                 args.Handled = true;
             };
+            // Subscribed so that Reset reaches the row; Handled stays false, so the row's own Reset runs.
+            mediator.ResetProfile += delegate { };
             explorer.Mediator = mediator;
             EventsInstance.Events.DeviceChanged.Register(delegate { explorer.Device = OpenTorontoDevice(); });
 

@@ -23,7 +23,7 @@ namespace Host
         partial void AddProgrammingPage(Mainstream view)
         {
             Programming programming = new Programming();
-            view.AddPage(int.MaxValue).Content = programming;
+            AddPage(view, "Programming", programming);
 
             // The host's device programming view: a command receiver for each programmable control.
             CommandSection section = new CommandSection();

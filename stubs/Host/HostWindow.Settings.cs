@@ -29,7 +29,7 @@ namespace Host
             tabs.SetBinding(SettingsTabControl.WindowsSettingsButtonCommandProperty, new Binding("LoadWindowSettings"));
             tabs.SetBinding(SettingsTabControl.ResetToFactoryDefaultsCommandProperty, new Binding("ResetToFactoryDefaults"));
             tabs.Items.Add(new TabItem { Header = "Mouse", Content = page });
-            view.AddPage(int.MaxValue).Content = tabs;
+            AddPage(view, "Settings", tabs);
         }
     }
 }

@@ -44,6 +44,8 @@ namespace Host
             m_view.SeedList = new List<Seed> { m_seed };
 
             PlugInDevice();
+            // The view saves the open profile when the editor is closing.
+            Closing += delegate { EventsInstance.Events.EditorClosing.Broadcast(EventArgs.Empty); };
             Closed += delegate { m_view.Uninitialize(); };
         }
 
@@ -56,7 +58,7 @@ namespace Host
             FillSupportPage(m_view);
 
             PackageUpdate update = new PackageUpdate();
-            m_view.AddPage(int.MaxValue).Content = update;
+            AddPage(m_view, "Updates", update);
             update.Initialize();
             string updates = Path.Combine(AppContext.BaseDirectory, "updates.txt");
             update.CheckForUpdatedPackage(updates, Vid, Pid, new Version(1, 0, 0, 0), PackageUpdate.PackageType.Software);
@@ -64,6 +66,14 @@ namespace Host
             Closed += delegate { update.Uninitialize(); };
 
             m_view.AddUIElement(new LanguageSelection { HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Bottom });
+        }
+
+        /// <summary>Adds a page after the last one, headed by its name.</summary>
+        private static void AddPage(Mainstream view, string header, object content)
+        {
+            TabItem tab = view.AddPage(int.MaxValue);
+            tab.Header = header;
+            tab.Content = content;
         }
 
         partial void AddProgrammingPage(Mainstream view);
@@ -78,6 +88,8 @@ namespace Host
             DeviceList.Connect(HidDevice.InterfaceGuid, @"\\?\hid#vid_1234&pid_5678#col02", Vid, Pid, 16);
             Seeds.Instance.PluggedInSeed = m_seed;
             EventsInstance.Events.DeviceChanged.Broadcast(new DeviceChangedArgs());
+            // The profile rows made before the device was there refresh their Apply and Test.
+            EventsInstance.Events.ProfileButtonActivatedChanged.Broadcast(new ProfileButtonActivatedChanged());
         }
 
         [STAThread]
