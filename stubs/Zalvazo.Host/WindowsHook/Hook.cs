@@ -1,8 +1,8 @@
 // Stand-in for the host's Windows hook library (Zalvazo.WindowsHook), written from this project's
-// callers. No system hook is installed: while installed, HookInvoked is raised on a timer thread
-// every 16 ms, the way a low-level mouse hook reports moves.
+// callers. No system hook is installed: while installed, HookInvoked is raised every 16 ms on the
+// thread that installed it, the way a low-level mouse hook reports moves, and never after Uninstall.
 using System;
-using System.Threading;
+using System.Windows.Threading;
 
 namespace Zalvazo.WindowsHook
 {
@@ -24,7 +24,7 @@ namespace Zalvazo.WindowsHook
 
     public class Hook
     {
-        private Timer m_timer;
+        private DispatcherTimer m_timer;
 
         public Hook(HookType type, HookScope scope)
         {
@@ -34,19 +34,22 @@ namespace Zalvazo.WindowsHook
 
         public void Install()
         {
-            if (m_timer == null)
-                m_timer = new Timer(Invoke, null, 0, 16);
+            if (m_timer != null)
+                return;
+            m_timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(16) };
+            m_timer.Tick += Invoke;
+            m_timer.Start();
         }
 
         public void Uninstall()
         {
             if (m_timer == null)
                 return;
-            m_timer.Dispose();
+            m_timer.Stop();
             m_timer = null;
         }
 
-        private void Invoke(object state)
+        private void Invoke(object sender, EventArgs e)
         {
             EventHandler<HookEventArgs> handler = HookInvoked;
             if (handler != null)

@@ -1,7 +1,8 @@
 // Stand-in for the host's control library (Zalvazo.ActionBlockEditor), written from this project's callers.
-// A plain control that holds the action block it is given. While keyboard recording is on and it has the
-// focus, key presses and releases become actions of the block (nodes named "Action" with the values Key,
-// Down and, when timings are recorded, Time in ms); a double click asks for the time of the last action.
+// A plain control that holds the action block it is given and lists its actions, one line each. Keyboard
+// recording takes the focus; while it is on, key presses and releases become actions of the block (nodes
+// named "Action" with the values Key, Down and, when timings are recorded, Time in ms); a double click asks
+// for the time of the last action.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -41,14 +42,16 @@ namespace Zalvazo.ActionBlockEditor
 
         private readonly List<ActionArtist> m_artists = new List<ActionArtist>();
         private readonly Stopwatch m_sinceLastAction = new Stopwatch();
+        private readonly StackPanel m_lines = new StackPanel { Background = Brushes.Transparent };
         private SaiNode.Schema.SD.ActionBlock m_actionBlock = new SaiNode.Schema.SD.ActionBlock();
         private bool m_recording;
+        private bool m_recordTimings;
 
         public ActionBlockEditor()
         {
             Focusable = true;
             ShowUnbalancedCommands = true;
-            ScrollViewer = new ScrollViewer();
+            ScrollViewer = new ScrollViewer { Content = m_lines };
             Content = ScrollViewer;
         }
 
@@ -64,7 +67,14 @@ namespace Zalvazo.ActionBlockEditor
         public Adorner UnbalancedCommandAdorner { get; set; }
         public Adorner DeleteActionAdorner { get; set; }
         public bool AdvancedEditor { get; set; }
-        public bool RecordTimings { get; set; }
+
+        /// <summary>The actions are listed again, with or without their times.</summary>
+        public bool RecordTimings
+        {
+            get { return m_recordTimings; }
+            set { m_recordTimings = value; ShowActions(); }
+        }
+
         public bool UnbalancedCommandEvents { get; set; }
         public bool ShowUnbalancedCommands { get; set; }
 
@@ -80,6 +90,7 @@ namespace Zalvazo.ActionBlockEditor
                 ActionBlockUpdated = false;
                 OnUpdated(PlaybackTypeUpdated);
                 CheckBalance();
+                ShowActions();
             }
         }
 
@@ -121,6 +132,7 @@ namespace Zalvazo.ActionBlockEditor
         {
             m_recording = true;
             m_sinceLastAction.Restart();
+            Focus();
         }
 
         public void StopKeyboardRecord()
@@ -135,6 +147,7 @@ namespace Zalvazo.ActionBlockEditor
                 m_actionBlock.GetChild(i).Parent = null;
             ActionBlockUpdated = true;
             CheckBalance();
+            ShowActions();
             OnUpdated(EditorReset);
         }
 
@@ -144,6 +157,7 @@ namespace Zalvazo.ActionBlockEditor
             for (int i = 0; i < m_actionBlock.NChildren; i++)
                 m_actionBlock.GetChild(i).Values["Time"] = time.ToString();
             ActionBlockUpdated = true;
+            ShowActions();
         }
 
         /// <summary>Sets the time of the action the request was made for.</summary>
@@ -151,6 +165,7 @@ namespace Zalvazo.ActionBlockEditor
         {
             args.Action.Values["Time"] = time.ToString();
             ActionBlockUpdated = true;
+            ShowActions();
         }
 
         protected override void OnMouseDown(MouseButtonEventArgs e)
@@ -196,7 +211,24 @@ namespace Zalvazo.ActionBlockEditor
             m_sinceLastAction.Restart();
             ActionBlockUpdated = true;
             CheckBalance();
+            ShowActions();
             e.Handled = true;
+        }
+
+        /// <summary>One line an action: its key, press or release, and its time when timings are recorded.</summary>
+        private void ShowActions()
+        {
+            m_lines.Children.Clear();
+            for (int i = 0; i < m_actionBlock.NChildren; i++)
+            {
+                string key, down, time;
+                Dictionary<string, string> values = m_actionBlock.GetChild(i).Values;
+                values.TryGetValue("Key", out key);
+                values.TryGetValue("Down", out down);
+                values.TryGetValue("Time", out time);
+                string line = key + " " + (down == bool.TrueString ? Pr0fileEditorForms.Localize.Press : Pr0fileEditorForms.Localize.Release);
+                m_lines.Children.Add(new TextBlock { Text = RecordTimings ? line + " " + time + " ms" : line });
+            }
         }
 
         private void CheckBalance()
