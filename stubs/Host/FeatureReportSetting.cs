@@ -20,8 +20,9 @@ namespace Host
             FeatureId = featureId;
             m_factoryValue = factoryValue;
             m_access = access;
-            Apply = new DelegateCommand(a => m_access.Write(this));
-            Reset = new DelegateCommand(a => GetLatestValues());
+            // Both need the device; RaiseCanExecuteOnCommands has them checked again.
+            Apply = new DelegateCommand(a => m_access.Write(this), a => DeviceAvailable);
+            Reset = new DelegateCommand(a => GetLatestValues(), a => DeviceAvailable);
             GetLatestValues();
         }
 

@@ -4,21 +4,23 @@ using System.Windows.Input;
 
 namespace Zalvazo.WPF_ControlLib.MVVM
 {
-    /// <summary>A command that runs the given action with the command parameter; it can always execute.</summary>
+    /// <summary>A command that runs the given action with the command parameter; it can execute while canExecute says so (always without one).</summary>
     public class DelegateCommand<T> : ICommand
     {
         private readonly Action<T> m_execute;
+        private readonly Func<T, bool> m_canExecute;
 
-        public DelegateCommand(Action<T> execute)
+        public DelegateCommand(Action<T> execute, Func<T, bool> canExecute = null)
         {
             m_execute = execute;
+            m_canExecute = canExecute;
         }
 
         public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter)
         {
-            return true;
+            return m_canExecute == null || m_canExecute((T)parameter);
         }
 
         public void Execute(object parameter)
@@ -36,7 +38,7 @@ namespace Zalvazo.WPF_ControlLib.MVVM
 
     public class DelegateCommand : DelegateCommand<object>
     {
-        public DelegateCommand(Action<object> execute) : base(execute)
+        public DelegateCommand(Action<object> execute, Func<object, bool> canExecute = null) : base(execute, canExecute)
         {
         }
     }
