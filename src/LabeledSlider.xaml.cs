@@ -140,10 +140,14 @@ namespace Zalvazo.Branding.Mainstream
 
         /// <summary>
         /// Hands a mouse wheel turn from the host control to the inner slider: one small step
-        /// up or down, in the direction the wheel turned.
+        /// up or down, in the direction the wheel turned. A disabled slider takes no turn.
         /// </summary>
         public void SendMouseWheelArgs(MouseWheelEventArgs e)
         {
+            if (!w_slider.IsEnabled)
+            {
+                return;
+            }
             if (e.Delta > 0)
             {
                 Slider.IncreaseSmall.Execute(null, w_slider);

@@ -50,10 +50,9 @@ namespace Zalvazo.Branding.Mainstream {
         }
 
         private void UpdateUi() {
-            // Minutes are floored and the remainder is shown with two digits, so 125 reads "2:05".
-            // Seconds are not floored here, so a fractional slider value would be rounded by the
-            // format string.
-            w_sleepTime.Content = Math.Floor(w_slider.Value/60.0).ToString("0") + ":" + (w_slider.Value%60.0).ToString("00");
+            // Minutes and seconds are floored and the seconds are shown with two digits, so 125
+            // reads "2:05" and 119.7 reads "1:59".
+            w_sleepTime.Content = Math.Floor(w_slider.Value/60.0).ToString("0") + ":" + Math.Floor(w_slider.Value%60.0).ToString("00");
         }
 
         private void Event_Slider_ValueChanged(object sender, System.Windows.RoutedEventArgs e) {

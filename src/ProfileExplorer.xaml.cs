@@ -415,11 +415,11 @@ namespace Zalvazo.Branding.Mainstream
 
 				if(rebuildList == true)
 				{
-					// The loaded item is kept alive because LoadedProfileItem still refers to it,
-					// and it is re-added below when its file is still present.
+					// The loaded item and the default item are kept alive because they are re-added
+					// below when their files are still present.
 					foreach(Profiles.ProfileItem pi in w_profileStack.Children)
 					{
-						if(this.LoadedProfileItem != pi)
+						if(this.LoadedProfileItem != pi && this.DefaultProfile != pi)
 						{
 							pi.Dispose();
 						}

@@ -1108,7 +1108,12 @@ namespace Zalvazo.Branding.Mainstream
                     }
 
                     w_profileStack.Children.Remove(profileItem);
-                    profileItem.Dispose();
+                    // The default and the selected items are put back for re-use when their files
+                    // show again, so they stay undisposed.
+                    if (profileItem != m_defaultProfileItem && profileItem != SelectedProfileItem)
+                    {
+                        profileItem.Dispose();
+                    }
                 }
                 
                 // What is left in profiles are files that have no item yet. These comparisons are

@@ -527,7 +527,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             }
             catch (Exception ex)
             {
-                MessageBox.Show(Pr0fileEditorForms.Localize.Rename, ex.Message);
+                MessageBox.Show(ex.Message, Pr0fileEditorForms.Localize.Rename);
                 // Focus returns to the box so the user can correct the name and press Enter again.
                 w_renameTextBox.Focus();
             }
