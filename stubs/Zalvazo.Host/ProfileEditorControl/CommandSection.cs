@@ -76,7 +76,7 @@ namespace Zalvazo.ProfileEditorControl
             {
                 Command command = AssignedCommand();
                 CommandSection.CommandName = command == null ? string.Empty : command.Name;
-                CommandSection.CommandIcon = command == null ? null : Icon(command);
+                CommandSection.CommandIcon = command == null ? null : Icon(ProfileOperations.GetBitmapAssociatedWithCommand(command.Guid));
                 if (CommandSection.ReceiverSetup.AddToolTip != null)
                     CommandSection.ReceiverSetup.AddToolTip(this, EventArgs.Empty);
                 ShowDeleteMarker(command);
@@ -90,13 +90,13 @@ namespace Zalvazo.ProfileEditorControl
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            Command command = AssignedCommand();
-            if (e.LeftButton != MouseButtonState.Pressed || command == null)
+            Command command = e.LeftButton == MouseButtonState.Pressed ? AssignedCommand() : null;
+            if (command == null)
                 return;
             CommandData data = new CommandData { Command = command, Name = command.Name, Image = ProfileOperations.GetBitmapAssociatedWithCommand(command.Guid) };
             CommandReceiverSetup setup = CommandSection.ReceiverSetup;
             if (setup.StartDragDrop != null)
-                setup.StartDragDrop(this, new DragDropEventArgs(true, Icon(command)));
+                setup.StartDragDrop(this, new DragDropEventArgs(true, Icon(data.Image)));
             DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
             if (setup.StopDragDrop != null)
                 setup.StopDragDrop(this, new DragDropEventArgs(false, null));
@@ -160,9 +160,9 @@ namespace Zalvazo.ProfileEditorControl
             return ProfileOperations.FindCommand(guid);
         }
 
-        private ImageSource Icon(Command command)
+        /// <summary>The command's image, or the view's default command icon for a command without one.</summary>
+        private ImageSource Icon(System.Drawing.Bitmap image)
         {
-            System.Drawing.Bitmap image = ProfileOperations.GetBitmapAssociatedWithCommand(command.Guid);
             return image == null ? CommandSection.ReceiverSetup.DefaultCommandIcon : ImageHelpers.ConvertToBitmapSource(image);
         }
 
