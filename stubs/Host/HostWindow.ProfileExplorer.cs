@@ -1,6 +1,6 @@
 // Stand-in for the host program: places the ProfileExplorer pane on a page of its own, with its own
 // profile folder and links file, and sets it going. Its rows are remote profiles whose Apply the host
-// takes over: it loads the profile and writes it to the device itself.
+// takes over (it loads the profile and writes it to the device itself) and whose own Reset runs.
 using System;
 using System.IO;
 using Zalvazo.Branding.Mainstream;
