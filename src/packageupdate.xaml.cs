@@ -353,7 +353,7 @@ namespace Zalvazo.Branding.Mainstream
                     {
                         m_softwareStatus = PackageStatus.Downloading;
 
-                        m_softwareDownload.Tag = Path.GetTempFileName() + ".exe";
+                        m_softwareDownload.Tag = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".exe");
                         m_softwareDownload.AsyncDownload(m_newSoftwareDownload, (string)m_softwareDownload.Tag, new System.EventHandler(Event_SoftwareDownloadFinished));
                     }
                     break;
@@ -367,8 +367,9 @@ namespace Zalvazo.Branding.Mainstream
 
                             Mainstream.Instance.Close();
                         }
-                        catch 
+                        catch (Exception ex)
                         {
+                            MessageBox.Show(ex.Message, Localize.Install);
                         }
                     }
                     break;
@@ -385,7 +386,7 @@ namespace Zalvazo.Branding.Mainstream
                     {
                         m_driverStatus = PackageStatus.Downloading;
 
-                        m_driverDownload.Tag = Path.GetTempFileName() + ".exe";
+                        m_driverDownload.Tag = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".exe");
                         m_driverDownload.AsyncDownload(m_newDriverDownload, (string)m_driverDownload.Tag, new System.EventHandler(Event_DriverDownloadFinished));
                     }
                     break;
@@ -397,8 +398,9 @@ namespace Zalvazo.Branding.Mainstream
                             ProcessStartInfo processInfo = new ProcessStartInfo((string)m_driverDownload.Tag);
                             Process.Start(processInfo);
                         }
-                        catch 
+                        catch (Exception ex)
                         {
+                            MessageBox.Show(ex.Message, Localize.Install);
                         }
                     }
                     break;

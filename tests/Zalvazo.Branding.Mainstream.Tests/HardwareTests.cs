@@ -59,16 +59,39 @@ namespace Zalvazo.Branding.Mainstream.Tests
             service.Initialize();
             try
             {
+                DpiDevice dpi;
+                HidDevice hid;
                 using (new PluggedMouse())
                 {
-                    Assert.Equal(PluggedMouse.DpiLink, service.DpiDevice.LinkName);
-                    Assert.Equal(PluggedMouse.HidLink, service.HidDevice.LinkName);
+                    dpi = service.DpiDevice;
+                    hid = service.HidDevice;
+                    Assert.Equal(PluggedMouse.DpiLink, dpi.LinkName);
+                    Assert.Equal(PluggedMouse.HidLink, hid.LinkName);
                     Assert.NotNull(service.TorontoDevice);
+                    Assert.Equal(1, changes);
+
+                    // A change event while the same mouse stays plugged in leaves no new handle open.
+                    int open = dpi.OpenHandles;
+                    EventsInstance.Events.DeviceChanged.Broadcast(new DeviceChangedArgs());
+                    Assert.Same(dpi, service.DpiDevice);
+                    Assert.Equal(open, dpi.OpenHandles);
                     Assert.Equal(1, changes);
                 }
                 Assert.Null(service.DpiDevice);
                 Assert.Null(service.HidDevice);
                 Assert.Equal(2, changes);
+                Assert.Equal(0, dpi.OpenHandles);
+                Assert.Equal(0, hid.OpenHandles);
+
+                // A plugged-in device that can't be opened closes the one held before.
+                using (new PluggedMouse())
+                {
+                    dpi = service.DpiDevice;
+                    Seeds.Instance.PluggedInSeed = new Seed { Alias = Guid.NewGuid(), LinkName = @"\\?\test#gone" };
+                    EventsInstance.Events.DeviceChanged.Broadcast(new DeviceChangedArgs());
+                    Assert.Null(service.DpiDevice);
+                    Assert.Equal(0, dpi.OpenHandles);
+                }
             }
             finally
             {

@@ -68,8 +68,8 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
          {
             try
             {
-               // The new DpiDevice is opened on every call, even when the existing one is kept. A
-               // constructor failure ends in the catch.
+               // The new DpiDevice is opened on every call and closed again when the existing one is
+               // kept. A constructor failure ends in the catch.
                DpiDevice newDpiDevice = new DpiDevice(Seeds.Instance.PluggedInSeed.LinkName);
 
                // If we didn't previously have DeviceManager.DpiDevice.
@@ -86,10 +86,18 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
                   DpiDevice = newDpiDevice;
                   hardwareWasChanged = true;
                }
+               else
+               {
+                  newDpiDevice.Close();
+               }
             }
             catch
             {
                // When opening fails, the device counts as removed and change handling runs.
+               if (DpiDevice != null)
+               {
+                  DpiDevice.Close();
+               }
                DpiDevice = null;
                hardwareWasChanged = true;
             }
@@ -110,7 +118,15 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
          if (hardwareWasChanged)
          {
             // HID and Toronto are rebuilt only on a change, and always from the current DpiDevice,
-            // so all three stay consistent.
+            // so all three stay consistent. The handles they replace are closed first.
+            if (HidDevice != null)
+            {
+               HidDevice.Close();
+            }
+            if (TorontoDevice != null)
+            {
+               TorontoDevice.Close();
+            }
             HidDevice = ConvertToHidDevice(DpiDevice);
             try
             {
@@ -163,7 +179,15 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
                // settings.
                if(newDevice.Capabilities.FeatureReportByteLength > 0)
                {
+                  if(hidDevice != null)
+                  {
+                     hidDevice.Close();
+                  }
                   hidDevice = newDevice;
+               }
+               else
+               {
+                  newDevice.Close();
                }
             }
             catch

@@ -1,6 +1,6 @@
 // Stand-in for the host's device library (Zalvazo.Devices), written from this project's callers.
 // No real hardware is opened: devices live on a simulated bus that the host stand-in (or a test)
-// connects and disconnects, and each keeps the feature reports written to it.
+// connects and disconnects, and each keeps the feature reports written to it and counts its open handles.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,11 +19,13 @@ namespace Zalvazo.Devices
             internal int FeatureReportByteLength;
             internal readonly Dictionary<byte, byte[]> FeatureReports = new Dictionary<byte, byte[]>();
             internal string Profile = string.Empty;
+            internal int OpenHandles;
         }
 
         internal static readonly Dictionary<string, Connection> s_bus = new Dictionary<string, Connection>(StringComparer.OrdinalIgnoreCase);
 
         internal readonly Connection m_connection;
+        private bool m_open;
 
         internal Device(Connection connection)
         {
@@ -37,15 +39,25 @@ namespace Zalvazo.Devices
             {
                 if (linkName == null || !s_bus.TryGetValue(linkName, out m_connection))
                     throw new IOException("No device is connected at " + linkName);
+                m_open = true;
+                m_connection.OpenHandles++;
             }
         }
 
         public string LinkName { get { return m_connection.LinkName; } }
         public uint Vid { get { return m_connection.Vid; } }
         public uint Pid { get { return m_connection.Pid; } }
-        /// <summary>Nothing is held open on the simulated bus.</summary>
+        /// <summary>How many handles opened by link name to this interface are not closed yet.</summary>
+        public int OpenHandles { get { return m_connection.OpenHandles; } }
+
         public void Close()
         {
+            lock (s_bus)
+            {
+                if (m_open)
+                    m_connection.OpenHandles--;
+                m_open = false;
+            }
         }
     }
 
