@@ -470,10 +470,14 @@ namespace Zalvazo.Branding.Mainstream
 				foreach(string profile in profileList)
 				{
 					// The default profile is inserted at index 0 so it stays at the top of the
-					// list.
-					if(String.Compare(this.DefaultProfile.Filename, profile) == 0)
+					// list. Until Start has made it, its file is left out, and the first rescan
+					// after Start adds it.
+					if(String.Compare(this.DefaultProfile?.Filename ?? this.DefaultProfileFilename, profile) == 0)
 					{
-						this.AddProfileToProfileList(this.DefaultProfile, 0);
+						if(this.DefaultProfile != null)
+						{
+							this.AddProfileToProfileList(this.DefaultProfile, 0);
+						}
 					}
 					else if(this.LoadedProfileItem != null && String.Compare(this.LoadedProfileItem.Filename, profile) == 0)
 					{
@@ -625,6 +629,9 @@ namespace Zalvazo.Branding.Mainstream
 			// has not changed.
 			if(this.LoadedProfileItem != null && System.IO.File.Exists(this.LoadedProfileItem.Filename) == false)
 			{
+				// Taken out of the list first, so UpdateProfileList does not delete and dispose it
+				// a second time.
+				w_profileStack.Children.Remove(this.LoadedProfileItem);
 				this.LoadedProfileItem.Delete();
 				this.LoadedProfileItem.Dispose();
 				this.LoadedProfileItem = null;

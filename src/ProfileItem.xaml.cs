@@ -142,11 +142,13 @@ namespace Zalvazo.Branding.Mainstream
         }
 
         /// <summary>
-        /// Relies on Dispose returning early when it has already run.
+        /// Relies on Dispose returning early when it has already run. Its thread may not touch the
+        /// controls, so it disposes only where it has their thread.
         /// </summary>
         ~ProfileItem()
         {
-            Dispose();
+            if (CheckAccess())
+                Dispose();
         }
 
         #region Properties
@@ -298,6 +300,7 @@ namespace Zalvazo.Branding.Mainstream
                 {
                     m_commandMenu.Items.Remove(item);
                 }
+                m_myProfileLinkMenuItems.Clear();
 
                 // install the new list
                 s_profileLinkList = value;
@@ -340,6 +343,10 @@ namespace Zalvazo.Branding.Mainstream
             catch (Exception e)
             {
                 Zalvazo.MessageBox.RtlAwareMessageBox.MessageBoxOK(e.Message, "Load: Error");
+            }
+            finally
+            {
+                Mainstream.Instance.Cursor = Cursors.Arrow;
             }
         }
 
@@ -412,6 +419,12 @@ namespace Zalvazo.Branding.Mainstream
             EventsInstance.Events.StartupProfileChanged.Unregister(Event_StartupProfileChanged);
             EventsInstance.Events.DeviceChanged.Unregister(Event_DeviceChanged);
 
+            if (null != m_profileLinkCollection)
+            {
+                m_profileLinkCollection.ProfileLinkAdded -= new EventHandler<ProfileLinkEventArgs>(Event_ProfileLink_Added);
+                m_profileLinkCollection.ProfileLinkRemoved -= new EventHandler<ProfileLinkEventArgs>(Event_ProfileLink_Removed);
+            }
+
             m_disposed = true;
         }
 
@@ -455,8 +468,8 @@ namespace Zalvazo.Branding.Mainstream
 
         /// <summary>
         /// Links are removed and the ini file saved before the delete is broadcast. Dispose runs
-        /// last. This method does not touch the profile file itself. Exceptions are swallowed, so a
-        /// failure partway leaves the earlier steps done.
+        /// last. This method does not touch the profile file itself. An exception is shown as a
+        /// message and stops the delete, leaving the earlier steps done.
         /// </summary>
         public void Delete()
         {
@@ -469,7 +482,10 @@ namespace Zalvazo.Branding.Mainstream
                 }
 
                 // need to flush the ini file
-                m_profileLinkCollection.Save();
+                if (null != m_profileLinkCollection)
+                {
+                    m_profileLinkCollection.Save();
+                }
 
                 // broadcast that we have deleted a profile
                 EventsInstance.Events.Command_DeleteProfile.Broadcast(new DeleteProfileEventArgs(m_filename));
@@ -477,9 +493,9 @@ namespace Zalvazo.Branding.Mainstream
                 // remove us from the list
                 Dispose();
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                // catch so we can carry on
+                Zalvazo.MessageBox.RtlAwareMessageBox.MessageBoxOK(e.Message, "Delete: Error");
             } 
         }
 
@@ -1137,8 +1153,9 @@ namespace Zalvazo.Branding.Mainstream
         }
 
         /// <summary>
-        /// When this item is checked, the stored startup profile is broadcast again, so every item
-        /// resets its check mark from the registry through Event_StartupProfileChanged.
+        /// When this item's check mark disagrees with the stored startup profile, that profile is
+        /// broadcast again, so every item resets its check mark from the registry through
+        /// Event_StartupProfileChanged.
         /// </summary>
         void Event_CommandMenu_Opened(object sender, RoutedEventArgs e)
         {
@@ -1147,7 +1164,7 @@ namespace Zalvazo.Branding.Mainstream
             if (Registry.GetStartupProfile(Mainstream.Alias, out currentProfile))
             {
                 bool amCurrent = (string.Compare(m_filename, currentProfile) == 0);
-                if ((m_setAsDefault.IsChecked && !amCurrent) || (m_setAsDefault.IsChecked && amCurrent != false))
+                if ((m_setAsDefault.IsChecked && !amCurrent) || (!m_setAsDefault.IsChecked && amCurrent))
                 {
                     EventsInstance.Events.StartupProfileChanged.Broadcast(new StartupProfileChangedEventArgs(Mainstream.Alias, currentProfile));
                 }

@@ -417,13 +417,15 @@ namespace Zalvazo.Branding.Mainstream
 
         /// <summary>
         /// The timer is stopped while the root changes so a scan does not run against the old list.
-        /// An empty root leaves the timer stopped and the list empty.
+        /// An empty root leaves the timer stopped and the list empty. The emptied list is filled
+        /// again by the next scan, even when the root is the same folder as before.
         /// </summary>
         public void SetTheProfileRootDirectory(String directory)
         {
             m_profileScanTimer.Stop();
 
             w_profileStack.Children.Clear();
+            m_lastProfileDirectoryUpdate = new DateTime();
 
             m_profileRootDirectory = directory;
             m_profileWorkingDirectory = directory;
@@ -444,6 +446,12 @@ namespace Zalvazo.Branding.Mainstream
             if (adornerLayer == null)
             {
                 return;
+            }
+
+            // A marker still shown from an earlier enter is taken away first, so only one is shown.
+            if (m_deleteMeAdorner != null)
+            {
+                RemoveDeleteAdoner(m_deleteMeAdorner.AdornedElement);
             }
 
             m_deleteMeAdorner = new DeleteMeAdorner(element);
@@ -667,10 +675,12 @@ namespace Zalvazo.Branding.Mainstream
 
             if (!System.IO.File.Exists(filename))
             {
-                StreamWriter writer = new StreamWriter(filename, false, Encoding.Unicode);
-                writer.Write(m_defaultProfile);
-                writer.Flush();
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(filename, false, Encoding.Unicode))
+                {
+                    writer.Write(m_defaultProfile);
+                    writer.Flush();
+                    writer.Close();
+                }
             }
 
             m_defaultProfileItem.Filename = filename;
@@ -1221,7 +1231,7 @@ namespace Zalvazo.Branding.Mainstream
                 DirectoryItem diritem = new DirectoryItem();
                 diritem.Path = dir;
                 // The last path segment becomes the display name.
-                String[] split = dir.Split(new char[] { System.IO.Path.PathSeparator, '/', '\\' } );
+                String[] split = dir.Split(new char[] { System.IO.Path.DirectorySeparatorChar, '/', '\\' } );
                 diritem.DisplayName = split[split.Length - 1];
 
                 diritem.Click += new RoutedEventHandler(Event_Directory_Click);

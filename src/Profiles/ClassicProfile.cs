@@ -40,11 +40,13 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 
 		/// <summary>
 		/// Dispose is guarded by m_disposed, so running it again after an explicit Dispose does
-		/// nothing.
+		/// nothing. The finalizer's thread may not touch the menus, so it disposes only where it has
+		/// their thread.
 		/// </summary>
 		~ClassicProfile()
 		{
-			Dispose();
+			if ( CommandContextMenu.CheckAccess() )
+				Dispose();
 		}
 
 		#endregion
@@ -110,6 +112,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 				// never appear twice.
 				foreach( System.Windows.Controls.MenuItem menuItem in m_myProfileLinkMenuItems )
 					CommandContextMenu.Items.Remove( menuItem );
+				m_myProfileLinkMenuItems.Clear();
 
 				s_profileLinkList = value;
 				if ( s_profileLinkList != null )
@@ -205,6 +208,10 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 			{
 				Zalvazo.MessageBox.RtlAwareMessageBox.MessageBoxOK( ex.Message, "Load: Error" );
 			}
+			finally
+			{
+				Mainstream.Instance.Cursor = Cursors.Arrow;
+			}
 		}
 
 		public static void Save()
@@ -228,16 +235,18 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 				// ProfileLinkRemoved, which edits ProfileLinkList during the loop.
 				foreach( ProfileLink link in ProfileLinkList.ToArray() )
 					m_profileLinkCollection.Remove( link );
-				m_profileLinkCollection.Save();
-				// Any exception above is swallowed, so a failed save skips both the broadcast and
-				// Dispose.
+				// Without a link collection there are no links to remove or save.
+				if ( m_profileLinkCollection != null )
+					m_profileLinkCollection.Save();
+				// A failed save is shown and skips both the broadcast and Dispose, so the profile
+				// stays.
 				ProfileEvents.EventsInstance.Events.Command_DeleteProfile.Broadcast( new DeleteProfileEventArgs( m_filename ) );
 
 				Dispose();
 			}
-			catch
+			catch( Exception ex )
 			{
-				// Ignore remove errors
+				Zalvazo.MessageBox.RtlAwareMessageBox.MessageBoxOK( ex.Message, "Delete: Error" );
 			}
 		}
 
@@ -319,6 +328,12 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 
 			ProfileEvents.EventsInstance.Events.DeviceChanged.Unregister( Event_DeviceChanged );
 			ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister( Event_LanguagedChanged );
+
+			if ( m_profileLinkCollection != null )
+			{
+				m_profileLinkCollection.ProfileLinkAdded -= new EventHandler<ProfileLinkEventArgs>( Event_ProfileLink_Added );
+				m_profileLinkCollection.ProfileLinkRemoved -= new EventHandler<ProfileLinkEventArgs>( Event_ProfileLink_Removed );
+			}
 
 			m_disposed = true;
 		}
@@ -685,11 +700,11 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 			{
 				bool isDefaultProfile = ( string.Compare( m_filename, defaultProfile ) == 0 );
 
-				// Broadcasting updates every profile's check mark from the registry value each
-				// time a checked menu opens.
+				// Broadcasting updates every profile's check mark from the registry value whenever
+				// this menu's check mark disagrees with it.
 				if ( ( MenuItem_SetAsDefault.IsChecked && !isDefaultProfile ) ||
-					 ( MenuItem_SetAsDefault.IsChecked && isDefaultProfile ) )
-					// Forces other profiles to be unchecked
+					 ( !MenuItem_SetAsDefault.IsChecked && isDefaultProfile ) )
+					// Checks the stored default and unchecks every other profile
 					ProfileEvents.EventsInstance.Events.StartupProfileChanged.Broadcast( new StartupProfileChangedEventArgs( Mainstream.Alias, defaultProfile ) );
 			}
 		}

@@ -76,11 +76,13 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         }
 
         /// <summary>
-        /// Finalizer
+        /// Finalizer. Its thread may not touch the controls or the mediator, so it disposes only
+        /// where it has their thread.
         /// </summary>
         ~ProfileItem()
         {
-            Dispose();
+            if (CheckAccess())
+                Dispose();
         }
         
         /// <summary>
@@ -411,9 +413,9 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             foreach (string fileName in fileNames)
             {
                 // only allow .exe and .lnk's
-                string ext = Path.GetExtension(fileName);
-                // The comparison is exact, so only the lowercase .exe and .lnk extensions create
-                // links. Each link pairs the dropped path with this item's profile file.
+                string ext = Path.GetExtension(fileName).ToLowerInvariant();
+                // The extension is compared in lowercase, so .EXE and .Lnk create links too. Each
+                // link pairs the dropped path with this item's profile file.
                 if (ext == ".exe" || ext == ".lnk")
                 {
                     // problem - if we drop an item into the area of the tool strip,
@@ -487,11 +489,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 // Our new profile name
                 string newName = w_renameTextBox.Text;
 
-                // This changes state of current selected profile.
-                // This is set below too - which is not ideal, but this is a good indicator that this value HAS changed.
                 string oldProfileName = ProfileDoc.Instance.Profile.CurrentProfile.Name;
-                // The document's current profile takes the new name before the file is moved.
-                ProfileDoc.Instance.Profile.CurrentProfile.Name = newName;
 
                 // We need to change the profile file name - most of the time we should remain
                 // in a state where profiles have the same names as files, but now that they can change,
@@ -504,6 +502,9 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 // File.Move throws if the target already exists or the source is missing. The
                 // catch below shows the message and keeps the box open.
                 System.IO.File.Move(Filename, newFile);
+                // This changes state of current selected profile, only once the file is moved.
+                // This is set below too - which is not ideal, but this is a good indicator that this value HAS changed.
+                ProfileDoc.Instance.Profile.CurrentProfile.Name = newName;
 
                 // Change the filename - this will call the Mediator to change the name
                 // on the control too.

@@ -81,9 +81,9 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             // The base is disposed first, then the owner's handlers and the Opened hook are
             // released.
             base.Dispose();
-            RemoveEventHandlers(ApplyProfile);
-            RemoveEventHandlers(ResetProfile);
-            RemoveEventHandlers(ContextMenuOpened);
+            RemoveEventHandlers(ref ApplyProfile);
+            RemoveEventHandlers(ref ResetProfile);
+            RemoveEventHandlers(ref ContextMenuOpened);
             CommandContextMenu.Opened -= Event_CommandContextMenu_Opened;
         }
 
@@ -118,10 +118,13 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             // right now, there is no onApply() method that this can use, like it can for other
             // things.  
             if (ApplyProfile == null)
+            {
+                base.Event_Apply_Click(sender, e);
                 return;
+            }
 
-            // This point is reached only when a subscriber exists. With none, the early return
-            // above skips the base Apply and leaves e unhandled.
+            // This point is reached only when a subscriber exists. With none, the base Apply has
+            // run above.
             HandledEventArgs a = new HandledEventArgs();
             ApplyProfile(this, a);
             // A subscriber sets Handled to take over Apply. Otherwise the base behaviour runs.
@@ -145,7 +148,10 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             // right now, there is no onApply() method that this can use, like it can for other
             // things.  
             if (ResetProfile == null)
+            {
+                base.Event_Reset_Click(sender, e);
                 return;
+            }
 
             // As with Apply, this is reached only with a subscriber, and Handled decides whether
             // the base Reset runs.
@@ -162,7 +168,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         /// Removes each handler in the event listener.
         /// </summary>
         /// <param name="handler">event handler</param>
-        private void RemoveEventHandlers( EventHandler<HandledEventArgs> handler)
+        private void RemoveEventHandlers(ref EventHandler<HandledEventArgs> handler)
         {
             if (handler != null)
             {
@@ -180,7 +186,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         /// Removes each handler in the event listener.
         /// </summary>
         /// <param name="handler">event handler</param>
-        private void RemoveEventHandlers(EventHandler handler)
+        private void RemoveEventHandlers(ref EventHandler handler)
         {
             if (handler != null)
             {

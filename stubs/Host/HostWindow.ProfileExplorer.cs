@@ -41,8 +41,6 @@ namespace Host
                     device.Profile = ProfileDoc.Instance.Profile.Doc.Title.Path;
                 args.Handled = true;
             };
-            // Subscribed so that Reset reaches the row; Handled stays false, so the row's own Reset runs.
-            mediator.ResetProfile += delegate { };
             explorer.Mediator = mediator;
             EventsInstance.Events.DeviceChanged.Register(delegate { explorer.Device = OpenTorontoDevice(); });
 
