@@ -158,14 +158,20 @@ namespace Zalvazo.Branding.Mainstream
             get { return m_image; }
             set
             {
+                // The stored bitmap is always this editor's own (a resized copy or a fresh default
+                // icon), and callers read it only while handling Accepted, so it is freed here.
+                if (null != m_image)
+                    m_image.Dispose();
+
                 m_image = value;
 
                 if (null != m_image)
                 {
                     // A non-null image is resized to the preferred size with aspect kept and
                     // transparency, so the stored bitmap is the resized copy, not the one passed
-                    // in.
+                    // in; every caller hands over a bitmap it no longer uses, so that one is freed.
                     m_image = ImageHelpers.Resize(m_image, Zalvazo.ProfileControl.ProfileOperations.PreferedBlastImageSize.Width, Zalvazo.ProfileControl.ProfileOperations.PreferedBlastImageSize.Height, ImageHelpers.ResizeFlags.MaintainAspectAndFill | ImageHelpers.ResizeFlags.MakeTransparent);
+                    value.Dispose();
 
                 }
                 else
@@ -447,7 +453,14 @@ namespace Zalvazo.Branding.Mainstream
             if (result == true)
             {
                 // Loads from the file path; Image then keeps only the resized copy.
-                Image = new Bitmap(dlg.FileName);
+                try
+                {
+                    Image = new Bitmap(dlg.FileName);
+                }
+                catch (Exception)
+                {
+                    // A file that is not a readable image leaves the icon as it was.
+                }
             }
         }
 
@@ -612,9 +625,15 @@ namespace Zalvazo.Branding.Mainstream
 
                 if (files.Length > 0)
                 {
-                    // Only the first dropped file is used; a file that is not a readable image
-                    // makes the Bitmap constructor throw.
-                    Image = new Bitmap(files[0]);
+                    // Only the first dropped file is used.
+                    try
+                    {
+                        Image = new Bitmap(files[0]);
+                    }
+                    catch (Exception)
+                    {
+                        // A file that is not a readable image leaves the icon as it was.
+                    }
                 }
             }
         }
@@ -657,8 +676,8 @@ namespace Zalvazo.Branding.Mainstream
         void Event_Image_MouseLeave(object sender, MouseEventArgs e)
         {
             // The mouse leaves the rectangle when it moves onto the adorner; it stays shown then
-            // so it can be clicked.
-            if (!m_deleteMeAdorner.IsMouseDirectlyOver)
+            // so it can be clicked. No adorner was shown if there was no adorner layer on enter.
+            if (null != m_deleteMeAdorner && !m_deleteMeAdorner.IsMouseDirectlyOver)
                 RemoveImageDeleteAdorner();
         }
 

@@ -84,10 +84,10 @@ namespace Zalvazo.Branding.Mainstream
                 }
                 // The viewer keeps its own clone and disposes it later, so the caller's instance
                 // is never changed or disposed here.
-                m_data = value.Clone();
+                m_data = (value != null) ? value.Clone() : null;
 
-                // A null clone clears the icon and leaves the viewer without a change
-                // subscription.
+                // A null value or a null clone clears the icon and leaves the viewer without a
+                // change subscription.
                 if (m_data == null)
                 {
                     w_icon.Source = null;
@@ -165,7 +165,15 @@ namespace Zalvazo.Branding.Mainstream
         {
             base.OnMouseMove(e);
 
-            if (!m_leftMouseButtonDown)
+            // A press released outside the viewer leaves the flag set, so it only counts while
+            // the button is still held.
+            if (e.LeftButton != MouseButtonState.Pressed)
+            {
+                m_leftMouseButtonDown = false;
+            }
+
+            // Without command data there is nothing to drag.
+            if (!m_leftMouseButtonDown || m_data == null)
             {
                 return;
             }

@@ -171,6 +171,11 @@ namespace Zalvazo.Branding.Mainstream
             {
                 return;
             }
+            // A typed value past the maximum pins the slider at its end; the box keeps that value.
+            if (s.Value >= s.Maximum && Time > s.Maximum)
+            {
+                return;
+            }
             // The double is truncated to uint, so 12.7 becomes "12"; this sets the text, which in
             // turn feeds back into the slider value.
             w_numberBox.Text = ((uint)s.Value).ToString();
