@@ -20,8 +20,11 @@ namespace Zalvazo.Branding.Mainstream
         /// </summary>
         private Dictionary<ushort, Label> m_scrollLeftDictionary = new Dictionary<ushort, Label>();
         private Dictionary<ushort, Label> m_scrollRightDictionary = new Dictionary<ushort, Label>();
-        private ushort m_scrollLeftSelectedId;
-        private ushort m_scrollRightSelectedId;
+        /// <summary>
+        /// ushort.MaxValue, the no-selection id, until an item is selected, so that id 0 can be set.
+        /// </summary>
+        private ushort m_scrollLeftSelectedId = ushort.MaxValue;
+        private ushort m_scrollRightSelectedId = ushort.MaxValue;
         /// <summary>
         /// Cleared around programmatic selection changes so handlers still track the id but raise
         /// no event.
@@ -91,8 +94,8 @@ namespace Zalvazo.Branding.Mainstream
 
             ApplyLocalizationStrings();
 
-            // The combo is bound to the dictionary's value collection once here, so items must be
-            // added before the template is applied for them to be shown.
+            // The combo is bound to the dictionary's value collection once here; that collection
+            // raises no change notifications, so the add and remove methods refresh the combo.
             w_scrollLeftCombo.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding()
             {
                 Source = m_scrollLeftDictionary.Values
@@ -113,24 +116,33 @@ namespace Zalvazo.Branding.Mainstream
             w_scrollRightLabel.Content = Pr0fileEditorForms.Localize.HorizontalScrollRight;
         }
         /// <summary>
-        /// Call before OnApplyTemplate; a second call with the same id throws.
+        /// A second call with the same id throws.
         /// </summary>
         public void AddScrollLeftItem(ushort id, string name)
         {
             m_scrollLeftDictionary.Add(id, new Label() { Content = name, Tag = id });
+            w_scrollLeftCombo.Items.Refresh();
         }
         public void AddScrollRightItem(ushort id, string name)
         {
             m_scrollRightDictionary.Add(id, new Label() { Content = name, Tag = id });
+            w_scrollRightCombo.Items.Refresh();
         }
         /// <summary>
-        /// Does not clear the combo selection, so a removed item may still be shown as selected.
+        /// Removing the selected item clears the selection without raising ScrollLeftChanged.
         /// </summary>
         public void RemoveScrollLeftItem(ushort id)
         {
             if (m_scrollLeftDictionary.ContainsKey(id))
             {
                 m_scrollLeftDictionary.Remove(id);
+                if (m_scrollLeftSelectedId == id)
+                {
+                    m_scrollLeftSelectedId = ushort.MaxValue;
+                }
+                m_sendEvents = false;
+                w_scrollLeftCombo.Items.Refresh();
+                m_sendEvents = true;
             }
         }
         public void RemoveScrollRightItem(ushort id)
@@ -138,6 +150,13 @@ namespace Zalvazo.Branding.Mainstream
             if (m_scrollRightDictionary.ContainsKey(id))
             {
                 m_scrollRightDictionary.Remove(id);
+                if (m_scrollRightSelectedId == id)
+                {
+                    m_scrollRightSelectedId = ushort.MaxValue;
+                }
+                m_sendEvents = false;
+                w_scrollRightCombo.Items.Refresh();
+                m_sendEvents = true;
             }
         }
         public void UpdateScrollLeftItem(ushort id, string name)

@@ -67,8 +67,10 @@ namespace Zalvazo.Branding.Mainstream
 				}
                 
 				// Resizing discards every stored value, so set DpiModes before SetDpiValue and
-				// IsAlwaysLinked. The radio buttons are rebuilt to match.
+				// IsAlwaysLinked. The radio buttons are rebuilt to match, and a selected mode that
+				// no longer exists falls back to mode 1.
 				this.m_dpiValues = new DpiValues[value];
+				if (this.m_dpiMode > value) { this.m_dpiMode = 1; }
 
 				// Add the radio buttons
 				this.AddDpiModeControls();

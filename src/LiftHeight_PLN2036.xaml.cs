@@ -116,8 +116,9 @@ namespace Zalvazo.Branding.Mainstream
 					{
 						w_liftOffHeight1000.IsChecked = true;
 					} break;
-					// OFF clears every button, the only way to reach a state with nothing checked;
-					// any value without a case leaves the current selection as it is.
+					// OFF clears every button, the only way to reach a state with nothing checked,
+					// and redraws the image itself as unchecking raises no Checked; any value
+					// without a case leaves the current selection as it is.
 					case LiftHeight.Distance.OFF:
 					{
 						w_liftOffHeight200.IsChecked = false;
@@ -125,6 +126,7 @@ namespace Zalvazo.Branding.Mainstream
 						w_liftOffHeight500.IsChecked = false;
 						w_liftOffHeight700.IsChecked = false;
 						w_liftOffHeight1000.IsChecked = false;
+						UpdateUi();
 					} break;
 				}
 			}
@@ -194,8 +196,8 @@ namespace Zalvazo.Branding.Mainstream
 		#endregion
 
 		/// <summary>
-		/// Shared by all five buttons; unchecking a button doesn't call it, so the image isn't
-		/// redrawn for OFF.
+		/// Shared by all five buttons; unchecking a button doesn't call it, so the Value setter
+		/// redraws the image for OFF.
 		/// </summary>
 		private void Event_LiftOffHeight_Checked( object sender, RoutedEventArgs e )
 		{

@@ -46,7 +46,7 @@ namespace Zalvazo.Branding.Mainstream
 
             BraveRia.Schema.SD.Shift nodeShift;
             // Colours are handed out in ShiftList order, so the first three shifts get red, blue
-            // and magenta.
+            // and magenta; later shifts get none.
             int colourIndex = 0;
             m_modeColours.Clear();
 
@@ -83,9 +83,8 @@ namespace Zalvazo.Branding.Mainstream
             }
 
             BraveRia.Schema.SD.Shift shift = w_modesComboBox.SelectedItem as BraveRia.Schema.SD.Shift;
-            // The indexer throws when the selected shift has no colour, as with a fourth or later
-            // mode.
-            w_modesComboBox.BorderBrush = m_modeColours[shift.Guid];
+            // A fourth or later mode has no colour, so its border is drawn without one.
+            w_modesComboBox.BorderBrush = m_modeColours.GetValueOrDefault(shift.Guid);
 
             ProfileControl.ProfileParts.Instance.ShiftState = shift;
         }

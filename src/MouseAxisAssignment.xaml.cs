@@ -94,8 +94,8 @@ namespace Zalvazo.Branding.Mainstream
             
             ApplyLocalizationStrings();
 
-            // The combos bind to the live Values collections, so items added here after this call
-            // are not guaranteed to appear until the binding refreshes.
+            // The Values collections raise no change notifications, so the methods that add or
+            // remove items refresh the combos themselves.
             w_xAxisCombo.SetBinding(ItemsControl.ItemsSourceProperty, new Binding { Source = m_axisXDictionary.Values });
             w_yAxisCombo.SetBinding(ItemsControl.ItemsSourceProperty, new Binding { Source = m_axisYDictionary.Values });
             // Handlers are attached in OnApplyTemplate, so a second template application would
@@ -116,11 +116,13 @@ namespace Zalvazo.Branding.Mainstream
         {
             // Dictionary.Add throws on a duplicate id.
             m_axisXDictionary.Add(id, new Label { Content = name, Tag = id });
+            w_xAxisCombo.Items.Refresh();
         }
 
         public void AddYAxisItem(uint id, string name)
         {
             m_axisYDictionary.Add(id, new Label { Content = name, Tag = id });
+            w_yAxisCombo.Items.Refresh();
         }
 
         public void RemoveXAxisItem(uint id)
@@ -128,6 +130,13 @@ namespace Zalvazo.Branding.Mainstream
             if (m_axisXDictionary.ContainsKey(id))
             {
                 m_axisXDictionary.Remove(id);
+                if (m_axisXSelectedId == id)
+                {
+                    m_axisXSelectedId = UInt32.MaxValue;
+                }
+                m_sendEvents = false;
+                w_xAxisCombo.Items.Refresh();
+                m_sendEvents = true;
             }
         }
 
@@ -136,6 +145,13 @@ namespace Zalvazo.Branding.Mainstream
             if (m_axisYDictionary.ContainsKey(id))
             {
                 m_axisYDictionary.Remove(id);
+                if (m_axisYSelectedId == id)
+                {
+                    m_axisYSelectedId = UInt32.MaxValue;
+                }
+                m_sendEvents = false;
+                w_yAxisCombo.Items.Refresh();
+                m_sendEvents = true;
             }
         }
 
@@ -143,6 +159,12 @@ namespace Zalvazo.Branding.Mainstream
         {
             m_axisXDictionary.Clear();
             m_axisYDictionary.Clear();
+            m_axisXSelectedId = UInt32.MaxValue;
+            m_axisYSelectedId = UInt32.MaxValue;
+            m_sendEvents = false;
+            w_xAxisCombo.Items.Refresh();
+            w_yAxisCombo.Items.Refresh();
+            m_sendEvents = true;
         }
 
         public void UpdateXAxisItem(uint id, string name)

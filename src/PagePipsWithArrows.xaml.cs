@@ -50,6 +50,7 @@ namespace Zalvazo.Branding.Mainstream
         public PagePipsWithArrows()
         {
             InitializeComponent();
+            UpdatePageArrows();
         }
 
         /// <summary>
@@ -59,16 +60,16 @@ namespace Zalvazo.Branding.Mainstream
         {
             //  Initialize
             w_pageLeft.IsEnabled = true;
-            // Both arrows start enabled and at most one is switched off; with Count 1 and Selected
-            // 1 only the left arrow is disabled.
+            // Both arrows start enabled and each is switched off at its end; with Count 1 and
+            // Selected 1, or with no pip selected and Count 0, both are disabled.
             w_pageRight.IsEnabled = true;
 
             //  Determine
-            if (w_pagePips.Selected == 1)
+            if (w_pagePips.Selected <= 1)
             {
                 w_pageLeft.IsEnabled = false;
             }
-            else if (w_pagePips.Selected == w_pagePips.Count)
+            if (w_pagePips.Selected == w_pagePips.Count)
             {
                 w_pageRight.IsEnabled = false;
             }

@@ -277,12 +277,12 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			base.OnApplyTemplate();
 
-			// With 0 places the step is 1. With 2 places it is 1.0 / 2 = 0.5, and the large step
-			// is always ten small steps, here 5.
+			// With 0 places the step is 1. With 2 places it is one unit of the last place, 0.01,
+			// and the large step is always ten small steps, here 0.1.
 			w_angleSelect.SmallChange = 1.0;
 			if(this.DecimalPlaces > 0)
 			{
-				w_angleSelect.SmallChange = 1.0 / this.DecimalPlaces;
+				w_angleSelect.SmallChange = Math.Pow(10, -this.DecimalPlaces);
 			}
 
 			w_angleSelect.LargeChange = w_angleSelect.SmallChange * 10;

@@ -102,9 +102,9 @@ namespace Zalvazo.Branding.Mainstream.Converters
                 ushort value2 = System.Convert.ToUInt16(value);
                 ushort parameter2 = System.Convert.ToUInt16(parameter);
 
-                // Returns an int 1 or 0; matching id is fully opaque, any other id fully
-                // transparent.
-                return value2 == parameter2 ? 1 : 0;
+                // Returns a double 1.0 or 0.0, as Opacity takes; matching id is fully opaque, any
+                // other id fully transparent.
+                return value2 == parameter2 ? 1.0 : 0.0;
             }
             catch
             {

@@ -11,9 +11,9 @@ namespace Zalvazo.Branding.Mainstream.Converters
       {
          try
          {
-            // True gives 0, meaning hidden; false gives 1. The result is a boxed int, not a
-            // double.
-            return System.Convert.ToBoolean(value) ? 0 : 1;
+            // True gives 0.0, meaning hidden; false gives 1.0. The result is a boxed double, as
+            // Opacity takes.
+            return System.Convert.ToBoolean(value) ? 0.0 : 1.0;
          }
          catch
          {

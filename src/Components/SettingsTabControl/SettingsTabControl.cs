@@ -25,7 +25,7 @@ namespace Zalvazo.Branding.Mainstream.Components.SettingsTabControl
         /// Defaults to an empty string rather than null.
         /// </summary>
         public static readonly DependencyProperty ResetToFactoryDefaultsContentProperty =
-            DependencyProperty.Register("ResetToFactoryDefaultsContent", typeof(string), typeof(SettingsTabControl), new FrameworkPropertyMetadata(string.Empty));
+            DependencyProperty.Register("ResetToFactoryDefaultsContent", typeof(object), typeof(SettingsTabControl), new FrameworkPropertyMetadata(string.Empty));
 
         public static readonly DependencyProperty ResetToFactoryDefaultsCommandProperty =
             DependencyProperty.Register("ResetToFactoryDefaultsCommand", typeof(ICommand), typeof(SettingsTabControl), new FrameworkPropertyMetadata());
@@ -42,7 +42,7 @@ namespace Zalvazo.Branding.Mainstream.Components.SettingsTabControl
         [DisplayName("Windows Settings Content")]
         public object WindowsSettingsButtonContent
         {
-            get { return (string)GetValue(WindowsSettingsButtonContentProperty); }
+            get { return GetValue(WindowsSettingsButtonContentProperty); }
             set { SetValue(WindowsSettingsButtonContentProperty, value); }
         }
 
@@ -58,7 +58,7 @@ namespace Zalvazo.Branding.Mainstream.Components.SettingsTabControl
         [DisplayName("Reset to Factory Default Content")]
         public object ResetToFactoryDefaultsContent
         {
-            get { return (string)GetValue(ResetToFactoryDefaultsContentProperty); }
+            get { return GetValue(ResetToFactoryDefaultsContentProperty); }
             set { SetValue(ResetToFactoryDefaultsContentProperty, value); }
         }
 
