@@ -32,8 +32,8 @@ namespace Zalvazo.Branding.Mainstream
 
 		#region IStatics
 
-		private Profiles.ProfileItem s_selectedProfileItem;
-		private string s_profileRootDirectory;
+		private Profiles.ProfileItem m_selectedProfileItem;
+		private string m_profileRootDirectory;
 
 		#endregion
 
@@ -262,21 +262,21 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			get
 			{
-				return s_selectedProfileItem;
+				return m_selectedProfileItem;
 			}
 			private set
 			{
 				// Clears the previous item first, so at most one item is ever marked selected.
-				if(s_selectedProfileItem != null)
+				if(m_selectedProfileItem != null)
 				{
-					s_selectedProfileItem.IsSelected = false;
+					m_selectedProfileItem.IsSelected = false;
 				}
 
-				s_selectedProfileItem = value;
+				m_selectedProfileItem = value;
 
-				if(s_selectedProfileItem != null)
+				if(m_selectedProfileItem != null)
 				{
-					s_selectedProfileItem.IsSelected = true;
+					m_selectedProfileItem.IsSelected = true;
 				}
             }
         }
@@ -291,7 +291,7 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			get
 			{
-				return s_profileRootDirectory;
+				return m_profileRootDirectory;
 			}
 			set
 			{
@@ -303,10 +303,10 @@ namespace Zalvazo.Branding.Mainstream
 
                 w_profileStack.Children.Clear();
 
-				s_profileRootDirectory = value;
+				m_profileRootDirectory = value;
 				this.ProfileWorkingDirectory = value;
 
-				if(String.IsNullOrEmpty(s_profileRootDirectory) == true)
+				if(String.IsNullOrEmpty(m_profileRootDirectory) == true)
 				{
 					return;
 				}

@@ -63,7 +63,7 @@ namespace Zalvazo.Branding.Mainstream
         /// <summary>
         /// Holds the links for this profile only. The ProfileLinkList setter never leaves it null.
         /// </summary>
-        private List<ProfileLink>                           s_profileLinkList = new List<ProfileLink>();
+        private List<ProfileLink>                           m_profileLinkList = new List<ProfileLink>();
 	    #endregion
 
         public ProfileItem()
@@ -292,7 +292,7 @@ namespace Zalvazo.Branding.Mainstream
         /// </summary>
         private List<ProfileLink> ProfileLinkList
         {
-            get { return s_profileLinkList; }
+            get { return m_profileLinkList; }
             set
             {
                 // clean up the old list
@@ -303,17 +303,17 @@ namespace Zalvazo.Branding.Mainstream
                 m_myProfileLinkMenuItems.Clear();
 
                 // install the new list
-                s_profileLinkList = value;
-                if (null != s_profileLinkList)
+                m_profileLinkList = value;
+                if (null != m_profileLinkList)
                 {
-                    foreach (ProfileLink link in s_profileLinkList)
+                    foreach (ProfileLink link in m_profileLinkList)
                     {
                         AddNewProfileLinkToContextMenu(link);
                     }
                 }
                 else
                 {
-                    s_profileLinkList = new List<ProfileLink>();
+                    m_profileLinkList = new List<ProfileLink>();
                 }
             }
         }

@@ -105,7 +105,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 
 		internal List<ProfileLink> ProfileLinkList
 		{
-			get { return s_profileLinkList; }
+			get { return m_profileLinkList; }
 			set
 			{
 				// Old link entries are removed from the menu before new ones are added so links
@@ -114,14 +114,14 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 					CommandContextMenu.Items.Remove( menuItem );
 				m_myProfileLinkMenuItems.Clear();
 
-				s_profileLinkList = value;
-				if ( s_profileLinkList != null )
+				m_profileLinkList = value;
+				if ( m_profileLinkList != null )
 				{
-					foreach( ProfileLink link in s_profileLinkList )
+					foreach( ProfileLink link in m_profileLinkList )
 						AddNewProfileLinkToContextMenu( link );
 				}
 				else
-					s_profileLinkList = new List<ProfileLink>();
+					m_profileLinkList = new List<ProfileLink>();
 			}
 		}
 
@@ -713,7 +713,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         #region Private Members
         private System.Collections.Generic.List<System.Windows.Controls.MenuItem> m_myProfileLinkMenuItems = new System.Collections.Generic.List<System.Windows.Controls.MenuItem>();
         private Zalvazo.ProfileLinking.ProfileLinkCollection m_profileLinkCollection;
-        private List<ProfileLink> s_profileLinkList = new List<ProfileLink>();
+        private List<ProfileLink> m_profileLinkList = new List<ProfileLink>();
         private string m_profileName;
         private string m_filename;
         string m_resetProfile;
