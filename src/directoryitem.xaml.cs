@@ -14,7 +14,7 @@ namespace Zalvazo.Branding.Mainstream
     {
         private bool m_clickedIncontrol = false;
 
-        private RoutedEventArgs w_clickEventArgs = new RoutedEventArgs( ClickEvent );
+        private RoutedEventArgs m_clickEventArgs = new RoutedEventArgs( ClickEvent );
         public static readonly RoutedEvent ClickEvent = EventManager.RegisterRoutedEvent(
             "Click", RoutingStrategy.Bubble, typeof( RoutedEventHandler ), typeof( DirectoryItem ) );
 
@@ -86,7 +86,7 @@ namespace Zalvazo.Branding.Mainstream
             if ( m_clickedIncontrol )
             {
                 m_clickedIncontrol = false;
-                this.RaiseEvent( w_clickEventArgs );
+                this.RaiseEvent( m_clickEventArgs );
             }
         }
 
