@@ -327,7 +327,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 			ProfileEvents.EventsInstance.Events.StartupProfileChanged.Unregister( Event_StartupProfileChanged );
 
 			ProfileEvents.EventsInstance.Events.DeviceChanged.Unregister( Event_DeviceChanged );
-			ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister( Event_LanguagedChanged );
+			ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister( Event_LanguageChanged );
 
 			if ( m_profileLinkCollection != null )
 			{
@@ -374,7 +374,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 			ProfileEvents.EventsInstance.Events.StartupProfileChanged.Register( Event_StartupProfileChanged );
 
 			ProfileEvents.EventsInstance.Events.DeviceChanged.Register( Event_DeviceChanged );
-			ProfileEvents.EventsInstance.Events.LanguageChanged.Register( Event_LanguagedChanged );
+			ProfileEvents.EventsInstance.Events.LanguageChanged.Register( Event_LanguageChanged );
 		}
 
 		internal void AddNewProfileLink( ProfileLink newLink )
@@ -445,7 +445,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
 		#endregion
 
 		#region Protected Event Handlers
-		protected virtual void Event_LanguagedChanged( NoArgs args )
+		protected virtual void Event_LanguageChanged( NoArgs args )
 		{
 			ApplyLocalizationStrings();
 		}
