@@ -435,16 +435,16 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         private static List<string> GetDropFiles(DragEventArgs e)
         {
             List<String> files = new List<String>();
-            String[] obj = null;
-            DataObject data1 = e.Data as DataObject;
-            string[] aFormats = data1.GetFormats();
-            if (data1.GetDataPresent(DataFormats.FileDrop))
+            String[] droppedFiles = null;
+            DataObject data = e.Data as DataObject;
+            string[] aFormats = data.GetFormats();
+            if (data.GetDataPresent(DataFormats.FileDrop))
             {
-                obj = data1.GetData(DataFormats.FileDrop, true) as String[];
+                droppedFiles = data.GetData(DataFormats.FileDrop, true) as String[];
                 // An empty drop list returns an empty list, so OnDrop adds nothing.
-                if (obj.Length == 0)
+                if (droppedFiles.Length == 0)
                     return files;
-                foreach (string fileName in obj)
+                foreach (string fileName in droppedFiles)
                     files.Add(fileName);
             }
             return files;
