@@ -373,7 +373,6 @@ namespace Zalvazo.Branding.Mainstream
 
             string[] files = null;
             DataObject dataObject = e.Data as DataObject;
-            string[] formats = dataObject.GetFormats();
             if (dataObject.GetDataPresent(DataFormats.FileDrop))
             {
                 // Extract string from first array element (the only file expected)

@@ -437,7 +437,6 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             List<String> files = new List<String>();
             String[] droppedFiles = null;
             DataObject data = e.Data as DataObject;
-            string[] aFormats = data.GetFormats();
             if (data.GetDataPresent(DataFormats.FileDrop))
             {
                 droppedFiles = data.GetData(DataFormats.FileDrop, true) as String[];
