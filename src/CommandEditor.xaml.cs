@@ -22,7 +22,7 @@ namespace Zalvazo.Branding.Mainstream
         /// <summary>
         /// Backing value for EnableAdvancedEditor; when false, IsAdvanced can never be set to true.
         /// </summary>
-        private bool s_enableAdvancedEditor = false;
+        private bool m_enableAdvancedEditor = false;
 
         private Bitmap m_image = null;
         /// <summary>
@@ -82,12 +82,12 @@ namespace Zalvazo.Branding.Mainstream
         [Category("Command Editor"), Description("Allows the editor to swap between advanced and simple editing modes.")]
         public bool EnableAdvancedEditor
         {
-            get { return s_enableAdvancedEditor; }
+            get { return m_enableAdvancedEditor; }
             set
             {
-                s_enableAdvancedEditor = value;
+                m_enableAdvancedEditor = value;
 
-                if (s_enableAdvancedEditor)
+                if (m_enableAdvancedEditor)
                 {
                     w_advancedButtonGrid.Visibility = Visibility.Visible;
                 }
