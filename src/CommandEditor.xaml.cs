@@ -476,7 +476,7 @@ namespace Zalvazo.Branding.Mainstream
             if (null != m_adornedElement)
                 return;
 
-            m_deleteMeAdorner = ShowDeleteAdoner(w_imageRectangle);
+            m_deleteMeAdorner = ShowDeleteAdorner(w_imageRectangle);
 
             // There is no adorner layer before the element is in a visual tree with an
             // AdornerDecorator.
@@ -497,7 +497,7 @@ namespace Zalvazo.Branding.Mainstream
 
             // The handlers are unhooked and both fields cleared, even if the layer is gone and
             // nothing was removed.
-            RemoveAdoner(m_deleteMeAdorner, m_adornedElement);
+            RemoveAdorner(m_deleteMeAdorner, m_adornedElement);
 
             m_deleteMeAdorner.MouseLeftButtonDown -= Event_DeleteMeAdorner_MouseLeftButtonDown;
             m_deleteMeAdorner.MouseLeftButtonUp -= Event_DeleteMeAdorner_MouseLeftButtonUp;
@@ -508,7 +508,7 @@ namespace Zalvazo.Branding.Mainstream
 
 
 
-        private Adorner ShowDeleteAdoner(UIElement element)
+        private Adorner ShowDeleteAdorner(UIElement element)
         {
             AdornerLayer layer = AdornerLayer.GetAdornerLayer(element);
 
@@ -521,7 +521,7 @@ namespace Zalvazo.Branding.Mainstream
 
             return renameAdorner;
         }
-        private void RemoveAdoner(Adorner adorner, UIElement element)
+        private void RemoveAdorner(Adorner adorner, UIElement element)
         {
             if (null == element)
                 return;
