@@ -515,11 +515,11 @@ namespace Zalvazo.Branding.Mainstream
             if (null == layer)
                 return null;
             
-            Adorner renameAdorner = new DeleteMeAdorner(element);
+            Adorner deleteAdorner = new DeleteMeAdorner(element);
 
-            layer.Add(renameAdorner);
+            layer.Add(deleteAdorner);
 
-            return renameAdorner;
+            return deleteAdorner;
         }
         private void RemoveAdorner(Adorner adorner, UIElement element)
         {
