@@ -647,10 +647,10 @@ namespace Zalvazo.Branding.Mainstream
         }
 
         /// <summary>
-        /// Bound to MouseLeftButtonDown in the XAML despite its name; marking it handled stops the
+        /// Bound to MouseLeftButtonDown in the XAML; marking it handled stops the
         /// press from reaching parent elements.
         /// </summary>
-        void Event_Image_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        void Event_Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             BrowseForIconImage();
             e.Handled = true;
