@@ -31,20 +31,20 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         private static readonly Duration ANIMATION_STEP_DURATION = new Duration(ANIMATION_STEP_TIMESPAN);
 
         /// <summary>
-        /// s_isCollapseable
+        /// m_isCollapsible
         /// </summary>
-        private bool s_isCollapseable = true;
+        private bool m_isCollapsible = true;
 
         // Do not use directly.
         /// <summary>
-        /// s_isCollapsed
+        /// m_isCollapsed
         /// </summary>
-        private bool s_isCollapsed = false;
+        private bool m_isCollapsed = false;
 
         /// <summary>
-        /// s_isShown
+        /// m_isShown
         /// </summary>
-        private bool s_isShown = true;
+        private bool m_isShown = true;
 
         /// <summary>
         /// ShowEditor
@@ -72,9 +72,9 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         private Storyboard m_hideCommand;
 
         /// <summary>
-        /// s_isMacroControlAllowed
+        /// m_isMacroControlAllowed
         /// </summary>
-        private bool s_isMacroControlAllowed = true;
+        private bool m_isMacroControlAllowed = true;
 
         /// <summary>
         /// m_macroRowHeight
@@ -159,7 +159,7 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         {
             get
             {
-                return this.s_isCollapseable;
+                return this.m_isCollapsible;
             }
 
             set
@@ -176,14 +176,14 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
                     // Need the editor to be expanded.
                     if (true == this.IsCollapsed)
                     {
-                        // This runs while s_isCollapseable still holds its old value. If it were
+                        // This runs while m_isCollapsible still holds its old value. If it were
                         // set to false first, the IsCollapsed setter would still accept false,
                         // because only true is refused.
                         this.IsCollapsed = false;
                     }
                 }
 
-                this.s_isCollapseable = value;
+                this.m_isCollapsible = value;
             }
         }
 
@@ -195,7 +195,7 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         {
             get
             {
-                return this.s_isCollapsed;
+                return this.m_isCollapsed;
             }
 
             set
@@ -221,7 +221,7 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
                     this.HideCommand();
                 }
 
-                this.s_isCollapsed = value;
+                this.m_isCollapsed = value;
             }
         }
 
@@ -253,15 +253,15 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         {
             get
             {
-                return this.s_isShown;
+                return this.m_isShown;
             }
 
             set
             {
                 // The field is stored first because ShowEditor reads IsCollapsed to pick which
                 // storyboard to play, and it reads this state.
-                this.s_isShown = value;
-                if (true == this.s_isShown)
+                this.m_isShown = value;
+                if (true == this.m_isShown)
                 {
                     this.ShowEditor();
                 }
@@ -281,13 +281,13 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         {
             get
             {
-                return this.s_isMacroControlAllowed;
+                return this.m_isMacroControlAllowed;
             }
 
             set
             {
-                this.s_isMacroControlAllowed = value;
-                if (true == this.s_isMacroControlAllowed)
+                this.m_isMacroControlAllowed = value;
+                if (true == this.m_isMacroControlAllowed)
                 {
                     this.w_macroLabel.Visibility = Visibility.Visible;
                     this.w_macroCheckBox.Visibility = Visibility.Visible;
