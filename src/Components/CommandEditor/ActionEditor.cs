@@ -52,9 +52,9 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         private Storyboard m_showEditor;
 
         /// <summary>
-        /// ShowCollapisedEditor
+        /// ShowCollapsedEditor
         /// </summary>
-        private Storyboard m_showCollapisedEditor;
+        private Storyboard m_showCollapsedEditor;
 
         /// <summary>
         /// HideEditor
@@ -412,7 +412,7 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
             // A null storyboard means BuildAnimations has not run yet, so this is a no-op before
             // OnApplyTemplate. The check tests only the collapsed storyboard because both are
             // created together.
-            if (null == this.m_showCollapisedEditor)
+            if (null == this.m_showCollapsedEditor)
             {
                 return;
             }
@@ -421,7 +421,7 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
             {
                 // When collapsed, only the title and opacity are restored. The command grid stays
                 // at zero height.
-                this.m_showCollapisedEditor.Begin(this);
+                this.m_showCollapsedEditor.Begin(this);
             }
             else
             {
@@ -486,7 +486,7 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         private void BuildShowEditorAnimation()
         {
             this.m_showEditor = new Storyboard();
-            this.m_showCollapisedEditor = new Storyboard();
+            this.m_showCollapsedEditor = new Storyboard();
 
             // The fade waits one step (100 ms) so the height can grow first. Showing takes 200 ms
             // in total.
@@ -511,8 +511,8 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
 
             // The same animation objects are shared with m_showEditor. Changing one therefore
             // changes both storyboards.
-            this.m_showCollapisedEditor.Children.Add(fadeAnimation);
-            this.m_showCollapisedEditor.Children.Add(titleAnimation);
+            this.m_showCollapsedEditor.Children.Add(fadeAnimation);
+            this.m_showCollapsedEditor.Children.Add(titleAnimation);
         }
 
         /// <summary>
