@@ -701,7 +701,7 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
         /// </summary>
         /// <param name="sender">sender</param>
         /// <param name="e">e</param>
-        private void Event_ExclimationButton_Click(object sender, RoutedEventArgs e)
+        private void Event_ExclamationButton_Click(object sender, RoutedEventArgs e)
         {
             this.w_exclamation.Visibility = Visibility.Hidden;
             // The dismissal lasts until the editor is reset, when EditorReset turns warnings back
