@@ -350,7 +350,7 @@ namespace Zalvazo.Branding.Mainstream.Components.CommandEditor
             this.w_clearButton.ToolTip = Localize.ActionEditor_Clear_ToolTip;
             this.w_treePip.ToolTip = Localize.ActionEditor_TreePip_ToolTip;
             this.w_macroCheckBox.ToolTip = Localize.ActionEditor_Macro_ToolTip;
-            (this.w_actionEditor.DeleteActionAdorner as Adorner).ToolTip = Localize.ActionEditor_DeleteAction_ToolTip;
+            this.w_actionEditor.DeleteActionAdorner.ToolTip = Localize.ActionEditor_DeleteAction_ToolTip;
 
             this.w_actionEditor.ApplyLocalizationStrings();
 
