@@ -18,7 +18,7 @@ namespace Zalvazo.Branding.Mainstream
         /// could no longer parse as a uint.
         /// </summary>
         private const int MAX_STRING_LENGTH = 10;
-        private System.Windows.Input.TraversalRequest m_traveralRequest = 
+        private System.Windows.Input.TraversalRequest m_traversalRequest = 
             new TraversalRequest(FocusNavigationDirection.First);
         private ActionBlockEditor m_actionEditor;
         private TimeModificationEventArgs m_timeArgs;
@@ -113,7 +113,7 @@ namespace Zalvazo.Branding.Mainstream
                 // in the window.
                 case Key.Return:
                     // move to next focus element
-                    this.MoveFocus(m_traveralRequest);
+                    this.MoveFocus(m_traversalRequest);
                     break;
                 case Key.Back: case Key.Delete:
                 case Key.Left: case Key.Right:
