@@ -33,17 +33,17 @@ namespace Zalvazo.Branding.Mainstream
             var brush = new SolidColorBrush(Colors.White);
             var pen = new Pen(new SolidColorBrush(Colors.Black), 1.5);
             // Used as the circle radius: 8, giving a 16-unit circle.
-            const double HALF_PEN_WIDTH = 8;
+            const double CIRCLE_RADIUS = 8;
             
             // Subtracting a negative Y moves down: the centre sits 10 in from the right and 10
             // down, so a 100-wide element puts it at 90,10.
-            Point cornerPos = (Point)(adornedElementSize.TopRight - new Point(HALF_PEN_WIDTH + 2, -(HALF_PEN_WIDTH + 2)));
+            Point cornerPos = (Point)(adornedElementSize.TopRight - new Point(CIRCLE_RADIUS + 2, -(CIRCLE_RADIUS + 2)));
             // The cross fills an 8 by 8 square centred on the circle, 86,6 to 94,14 in that
             // example.
-            Rect crossRenderRect = new Rect(new Point(cornerPos.X - (HALF_PEN_WIDTH / 2.0), cornerPos.Y - (HALF_PEN_WIDTH / 2.0)), new Size(HALF_PEN_WIDTH, HALF_PEN_WIDTH));
+            Rect crossRenderRect = new Rect(new Point(cornerPos.X - (CIRCLE_RADIUS / 2.0), cornerPos.Y - (CIRCLE_RADIUS / 2.0)), new Size(CIRCLE_RADIUS, CIRCLE_RADIUS));
 
             
-            drawingContext.DrawEllipse (brush, pen, cornerPos, HALF_PEN_WIDTH, HALF_PEN_WIDTH);
+            drawingContext.DrawEllipse (brush, pen, cornerPos, CIRCLE_RADIUS, CIRCLE_RADIUS);
 
             drawingContext.DrawLine(pen, crossRenderRect.TopLeft, crossRenderRect.BottomRight);
 
