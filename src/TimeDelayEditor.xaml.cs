@@ -195,10 +195,10 @@ namespace Zalvazo.Branding.Mainstream
                 return;
             }
 
-            uint num = 0;
-            if (UInt32.TryParse(w_numberBox.Text, out num))
+            uint time = 0;
+            if (UInt32.TryParse(w_numberBox.Text, out time))
             {
-                w_timeSlider.Value = num;
+                w_timeSlider.Value = time;
             }
         }
         #endregion Event Handling
