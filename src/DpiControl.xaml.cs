@@ -212,10 +212,10 @@ namespace Zalvazo.Branding.Mainstream
 		[DisplayName("To uppercase")]
 		public bool ToUpper
 		{
-			get { return this.s_toUpper; }
+			get { return this.m_toUpper; }
 			set
 			{
-				this.s_toUpper = value;
+				this.m_toUpper = value;
 				this.ApplyLocalizationStrings();
 			}
 		}
@@ -561,7 +561,7 @@ namespace Zalvazo.Branding.Mainstream
 		#endregion
 
 		#region Fields
-		private bool s_toUpper;											// All text to uppercase.
+		private bool m_toUpper;											// All text to uppercase.
 		private string m_xAxisLabel = string.Empty;						// Prefix of the x axis title.
 		private string m_yAxisLabel = string.Empty;						// Prefix of the y axis title.
 		/// <summary>

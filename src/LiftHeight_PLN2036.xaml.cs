@@ -14,7 +14,7 @@ namespace Zalvazo.Branding.Mainstream
 	{
 		#region Member variables.
 
-		private Thickness s_imageMargin = new Thickness();
+		private Thickness m_imageMargin = new Thickness();
 
 		#endregion
 		#region Constructor.
@@ -142,10 +142,10 @@ namespace Zalvazo.Branding.Mainstream
 		[Category("LiftHeight")]
 		public Thickness ImageMargin
 		{
-			get{ return s_imageMargin; }
+			get{ return m_imageMargin; }
 			set
 			{
-				s_imageMargin = value;
+				m_imageMargin = value;
 				UpdateUi();
 			}
 		}

@@ -16,11 +16,11 @@ namespace Zalvazo.Branding.Mainstream
 	{
 		#region Member variables.
 
-		private Thickness s_imageMargin = new Thickness();
+		private Thickness m_imageMargin = new Thickness();
 		/// <summary>
 		/// Read by ApplyLocalizationStrings; setting ToUpper re-applies the labels right away.
 		/// </summary>
-		private bool s_toUpper = false;
+		private bool m_toUpper = false;
 
 		#endregion
 		#region Constructor.
@@ -69,10 +69,10 @@ namespace Zalvazo.Branding.Mainstream
 		[Category("LiftHeight")]
 		public Thickness ImageMargin
 		{
-			get{ return s_imageMargin; }
+			get{ return m_imageMargin; }
 			set
 			{
-				s_imageMargin = value;
+				m_imageMargin = value;
 				UpdateUi();
 			}
 		}
@@ -125,10 +125,10 @@ namespace Zalvazo.Branding.Mainstream
 		[Category("LiftHeight")]
 		public bool ToUpper
 		{
-			get{ return s_toUpper; }
+			get{ return m_toUpper; }
 			set
 			{
-				s_toUpper = value;
+				m_toUpper = value;
 				ApplyLocalizationStrings();
 			}
 		}

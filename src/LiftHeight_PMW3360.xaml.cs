@@ -88,14 +88,14 @@ namespace Zalvazo.Branding.Mainstream
 			set { w_image.Source = value; }
 		}
 
-		private Thickness s_imageMargin = new Thickness();
+		private Thickness m_imageMargin = new Thickness();
 		[System.ComponentModel.Category("LiftHeight")]
 		public Thickness ImageMargin
 		{
-			get { return s_imageMargin; }
+			get { return m_imageMargin; }
 			set
 			{
-				s_imageMargin = value;
+				m_imageMargin = value;
 				UpdateUi();
 			}
 		}

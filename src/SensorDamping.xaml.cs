@@ -110,15 +110,15 @@ namespace Zalvazo.Branding.Mainstream
       [DisplayName("To uppercase")]
       public bool ToUpper
       {
-         get { return s_toUpper; }
+         get { return m_toUpper; }
          // Relabels the buttons right away, so the change shows without a reload.
          set
          {
-            s_toUpper = value;
+            m_toUpper = value;
             ApplyLocalizationStrings();
          }
       }
-      private bool s_toUpper = false;
+      private bool m_toUpper = false;
 
       #endregion Dependency Objects
 

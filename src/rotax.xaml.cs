@@ -25,8 +25,8 @@ namespace Zalvazo.Branding.Mainstream
 			_180Degrees
 		}
 
-		private int s_decimalPlaces = 0;
-		private DegreeBackgorunds s_background = DegreeBackgorunds.NotSet;
+		private int m_decimalPlaces = 0;
+		private DegreeBackgorunds m_background = DegreeBackgorunds.NotSet;
 
 		#region Constructor
 
@@ -68,11 +68,11 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			get
 			{
-				return s_background;
+				return m_background;
 			}
 			set
 			{
-				s_background = value;
+				m_background = value;
 				// Every overlay is collapsed first so that only the chosen one shows. The
 				// 180-degree backdrop has no semicircle.
 				w_30Degree.Visibility = Visibility.Collapsed;
@@ -240,7 +240,7 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			get
 			{
-				return s_decimalPlaces;
+				return m_decimalPlaces;
 			}
 			set
 			{
@@ -251,7 +251,7 @@ namespace Zalvazo.Branding.Mainstream
 					return;
 				}
 
-				s_decimalPlaces = value;
+				m_decimalPlaces = value;
 				this.UpdateUi();
 			}
 		}
