@@ -25,8 +25,8 @@ namespace Zalvazo.Branding.Mainstream
 
 			// One GUID per instance keeps the five buttons exclusive with each other but not with
 			// buttons in other copies of this control.
-			string s_guid = Guid.NewGuid().ToString();
-			w_liftOffHeight200.GroupName = s_guid;
+			string radioGuid = Guid.NewGuid().ToString();
+			w_liftOffHeight200.GroupName = radioGuid;
 			w_liftOffHeight350.GroupName = w_liftOffHeight200.GroupName;
 			w_liftOffHeight500.GroupName = w_liftOffHeight200.GroupName;
 			w_liftOffHeight700.GroupName = w_liftOffHeight200.GroupName;
