@@ -317,12 +317,12 @@ namespace Zalvazo.Branding.Mainstream
             {
                 return 100;
             }
-            int maximumOverMinimum = (int)(maximum - minimum);
+            int maximumMinusMinimum = (int)(maximum - minimum);
             int valueMinusMinimum = (int)(value - minimum);
 
             // Example: minimum 200, maximum 1000, value 600 gives 100/800 * 400 = 50. A value of
             // 601 gives 50.125, which is truncated to 50.
-            int ret = (int)((100.0f / maximumOverMinimum) * valueMinusMinimum);
+            int ret = (int)((100.0f / maximumMinusMinimum) * valueMinusMinimum);
             if (ret < 0)
             {
                 ret *= -1;
