@@ -24,13 +24,13 @@ namespace Zalvazo.Branding.Mainstream
         /// 675 and step 3 from 675 to 900.
         /// </summary>
         private const int AnimationSpeed = 225;
-        private Thickness m_crosshairThicknes_Step1 = new Thickness(0);
-        private Thickness m_crosshairThicknes_Step2 = new Thickness(0);
+        private Thickness m_crosshairThickness_Step1 = new Thickness(0);
+        private Thickness m_crosshairThickness_Step2 = new Thickness(0);
         /// <summary>
         /// Only Left is ever changed on steps 1 and 2. Step 3 stays at zero, so every cycle ends
         /// with the crosshair back at its unshifted position.
         /// </summary>
-        private Thickness m_crosshairThicknes_Step3 = new Thickness(0);
+        private Thickness m_crosshairThickness_Step3 = new Thickness(0);
         private ThicknessAnimation m_animCrosshair_Step1;
         private ThicknessAnimation m_animCrosshair_Step2;
         private ThicknessAnimation m_animCrosshair_Step3;
@@ -238,18 +238,18 @@ namespace Zalvazo.Branding.Mainstream
             // Example: a 200-wide grid and a 40-wide crosshair give 160 of free width. A slider
             // value of 50 then gives Left = 80 for step 1 and -80 for step 2.
             double step1_thickness = ((w_precisionSlider.Value) * marginOverlapping) / 100.0;
-            m_crosshairThicknes_Step1.Left = step1_thickness;
-            m_crosshairThicknes_Step2.Left = step1_thickness * -1;
+            m_crosshairThickness_Step1.Left = step1_thickness;
+            m_crosshairThickness_Step2.Left = step1_thickness * -1;
 
             // Set the current value and the new value beforehand.
-            m_animCrosshair_Step1.To = m_crosshairThicknes_Step1;
+            m_animCrosshair_Step1.To = m_crosshairThickness_Step1;
             // Starting from the current margin lets the first step begin from wherever the
             // crosshair rests.
             m_animCrosshair_Step1.From = w_precisionCrosshair.Margin;
-            m_animCrosshair_Step2.From = m_crosshairThicknes_Step1;
-            m_animCrosshair_Step2.To = m_crosshairThicknes_Step2;
-            m_animCrosshair_Step3.From = m_crosshairThicknes_Step2;
-            m_animCrosshair_Step3.To = m_crosshairThicknes_Step3;
+            m_animCrosshair_Step2.From = m_crosshairThickness_Step1;
+            m_animCrosshair_Step2.To = m_crosshairThickness_Step2;
+            m_animCrosshair_Step3.From = m_crosshairThickness_Step2;
+            m_animCrosshair_Step3.To = m_crosshairThickness_Step3;
 
             // Trigger the animation
             m_animCrosshair.Begin(this);
