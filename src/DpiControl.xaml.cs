@@ -230,13 +230,13 @@ namespace Zalvazo.Branding.Mainstream
 		private uint CurrentXAxisDpi
 		{
 			get { return this.CurrentDpiValues.XAxis; }
-			set { this.w_xAxisSlider.Value = (double)value; }
+			set { this.w_xAxisSlider.Value = value; }
 		}
 
 		private uint CurrentYAxisDpi
 		{
 			get { return this.CurrentDpiValues.YAxis; }
-			set { this.w_yAxisSlider.Value = (double)value; }
+			set { this.w_yAxisSlider.Value = value; }
 		}
 
 		private bool CurrentAxisLinked
