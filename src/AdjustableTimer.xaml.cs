@@ -26,8 +26,8 @@ namespace Zalvazo.Branding.Mainstream
 		[Category("Adjustable Timer")]
 		public string Title
 		{
-			get { return s_title; }
-			set { s_title = value; this.ApplyLocalizationStrings(); }
+			get { return m_title; }
+			set { m_title = value; this.ApplyLocalizationStrings(); }
 		}
 
 		[Category("Adjustable Timer")]
@@ -66,8 +66,8 @@ namespace Zalvazo.Branding.Mainstream
 		[Category("Adjustable Timer")]
 		public string LocalizeTitle
 		{
-			get { return this.s_localizeTitle; }
-			set { this.s_localizeTitle = value; this.ApplyLocalizationStrings(); }
+			get { return this.m_localizeTitle; }
+			set { this.m_localizeTitle = value; this.ApplyLocalizationStrings(); }
 		}
 		#endregion
 
@@ -82,7 +82,7 @@ namespace Zalvazo.Branding.Mainstream
 			}
 			else
 			{
-				this.w_title.Text = this.s_title;
+				this.w_title.Text = this.m_title;
 			}
 
 			// The lower bound is always written as 0:00, whatever the slider's Minimum is.
@@ -123,8 +123,8 @@ namespace Zalvazo.Branding.Mainstream
 		#endregion
 
 		#region Fields
-		private string s_localizeTitle;			// Localization key of the title.
-		private string s_title;					// The title text.
+		private string m_localizeTitle;			// Localization key of the title.
+		private string m_title;					// The title text.
 		#endregion
 	}
 }

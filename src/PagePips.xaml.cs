@@ -16,7 +16,7 @@ namespace Zalvazo.Branding.Mainstream
         /// The pip currently shown as active. It is null when Selected matches no pip's Tag, for
         /// example when Selected is 0.
         /// </summary>
-        private PagePip s_selectedPagePip;
+        private PagePip m_selectedPagePip;
 
         #region Dependency Properties
 
@@ -148,20 +148,20 @@ namespace Zalvazo.Branding.Mainstream
         {
             get
             {
-                return s_selectedPagePip;
+                return m_selectedPagePip;
             }
             set
             {
                 // set the old selected pip's Pip.Selected dependency property to False.
-                if (s_selectedPagePip != null)
+                if (m_selectedPagePip != null)
                 {
                     // The previous pip is cleared first, so at most one pip ever shows the active
                     // image.
-                    s_selectedPagePip.Selected = false;
+                    m_selectedPagePip.Selected = false;
                 }
 
                 // Update the current selected pip to the new pip reference.
-                s_selectedPagePip = value;
+                m_selectedPagePip = value;
 
                 // Update the current selected pip's Selected dependency property to True.
                 if (value != null)
