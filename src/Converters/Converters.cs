@@ -19,10 +19,10 @@ namespace Zalvazo.Branding.Mainstream.Converters
                 // Both sides go through Convert.ToUInt16, so a string parameter such as "3" from
                 // XAML compares equal to a bound ushort 3; text that is not a number, or above
                 // 65535, throws and ends in UnsetValue.
-                ushort value2 = System.Convert.ToUInt16(value);
-                ushort parameter2 = System.Convert.ToUInt16(parameter);
+                ushort assignedId = System.Convert.ToUInt16(value);
+                ushort buttonId = System.Convert.ToUInt16(parameter);
 
-                return value2 == parameter2;
+                return assignedId == buttonId;
             }
             catch
             {
@@ -41,13 +41,13 @@ namespace Zalvazo.Branding.Mainstream.Converters
         {
             try
             {
-                bool value2 = System.Convert.ToBoolean(value);
-                ushort parameter2 = System.Convert.ToUInt16(parameter);
+                bool isChecked = System.Convert.ToBoolean(value);
+                ushort buttonId = System.Convert.ToUInt16(parameter);
 
                 // Only a true state writes the id back; false yields UnsetValue so unchecking one
                 // button leaves the source untouched and another button's id stays set.
-                if (value2)
-                    return parameter2;
+                if (isChecked)
+                    return buttonId;
             }
             catch
             {
@@ -99,12 +99,12 @@ namespace Zalvazo.Branding.Mainstream.Converters
         {
             try
             {
-                ushort value2 = System.Convert.ToUInt16(value);
-                ushort parameter2 = System.Convert.ToUInt16(parameter);
+                ushort assignedId = System.Convert.ToUInt16(value);
+                ushort buttonId = System.Convert.ToUInt16(parameter);
 
                 // Returns a double 1.0 or 0.0, as Opacity takes; matching id is fully opaque, any
                 // other id fully transparent.
-                return value2 == parameter2 ? 1.0 : 0.0;
+                return assignedId == buttonId ? 1.0 : 0.0;
             }
             catch
             {

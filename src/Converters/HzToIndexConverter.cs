@@ -15,8 +15,8 @@ namespace Zalvazo.Branding.Mainstream.Converters
       {
          try
          {
-            ushort value1 = System.Convert.ToUInt16(value);
-            switch (value1)
+            ushort hz = System.Convert.ToUInt16(value);
+            switch (hz)
             {
                case 125:
                   return 0;
@@ -44,8 +44,8 @@ namespace Zalvazo.Branding.Mainstream.Converters
       {
          try
          {
-            ushort value1 = System.Convert.ToUInt16(value);
-            switch (value1)
+            ushort index = System.Convert.ToUInt16(value);
+            switch (index)
             {
                case 0:
                   return 125;
