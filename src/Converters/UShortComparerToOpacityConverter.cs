@@ -26,11 +26,11 @@ namespace Zalvazo.Branding.Mainstream.Converters
       {
          try
          {
-            var selectedValue = System.Convert.ToDouble(value);
+            var opacity = System.Convert.ToDouble(value);
             var compareToValue = System.Convert.ToUInt16(parameter);
 
             // Tolerance compare for opacity 1.0. Any other opacity leaves the source unchanged.
-            if (Math.Abs(selectedValue - 1.0) < 0.0001)
+            if (Math.Abs(opacity - 1.0) < 0.0001)
             {
                return compareToValue;
             }
