@@ -215,7 +215,6 @@ namespace Zalvazo.Branding.Mainstream
         /// </summary>
         private static void OrientationProperty_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            PagePips pagePips = (PagePips)d;
         }
 
         /// <summary>
