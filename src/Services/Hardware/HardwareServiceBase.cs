@@ -10,16 +10,16 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
    {
       public event EventHandler HardwareChanged;
 
-      private TDevice s_device;
+      private TDevice m_device;
       public TDevice Device
       {
-         get { return s_device; }
+         get { return m_device; }
          protected set
          {
-            if (s_device == value)
+            if (m_device == value)
                return;
 
-            s_device = value;
+            m_device = value;
 
             if (HardwareChanged != null)
                HardwareChanged(this, null);
