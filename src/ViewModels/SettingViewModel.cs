@@ -7,7 +7,7 @@ namespace Zalvazo.Branding.Mainstream.ViewModels
 {
    public class SettingViewModel : ViewModelBase
    {
-      private readonly ISettingsAccess m_hardwareService;
+      private readonly ISettingsAccess m_settingsAccess;
 
       /// <summary>
       /// Designer constructor: it uses an empty list and creates its own HID access.
@@ -21,7 +21,7 @@ namespace Zalvazo.Branding.Mainstream.ViewModels
       public SettingViewModel(List<ISettingItemViewModel> settingList, ISettingsAccess settings)
       {
          SettingList = settingList;
-         m_hardwareService = settings;
+         m_settingsAccess = settings;
 
          ResetToFactoryDefaults = new DelegateCommand(a => Command_ResetToFactoryDefaults());
          // Shell-executes the Control Panel mouse applet. UseShellExecute is required because .NET
@@ -53,7 +53,7 @@ namespace Zalvazo.Branding.Mainstream.ViewModels
          {
             settingItem.ResetToFactoryDefaults();
          }
-         m_hardwareService.SaveCurrentHardware();
+         m_settingsAccess.SaveCurrentHardware();
       }
       #endregion
    }
