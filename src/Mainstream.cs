@@ -30,9 +30,9 @@ namespace Zalvazo.Branding.Mainstream
         private static Mainstream m_instance;
         private static Adorner dragDropAdorner;
         private static Hook mouseHook;
-        private int s_windowWidth = 900;
-        private int s_windowHeight = 675;
-        private bool s_windowResizeable;
+        private int m_windowWidth = 900;
+        private int m_windowHeight = 675;
+        private bool m_windowResizeable;
         private List<Seed> m_seedList;
         private List<CultureInfo> m_languageList;
         private Threading m_threadHelper;
@@ -70,12 +70,12 @@ namespace Zalvazo.Branding.Mainstream
         #region properties
 
         public static Mainstream Instance { get { return m_instance; } }
-        public bool WindowResizeable { get { return s_windowResizeable; } set { s_windowResizeable = value; } }
+        public bool WindowResizeable { get { return m_windowResizeable; } set { m_windowResizeable = value; } }
         /// <summary>
         /// Setter ignores assignment; the size stays 900 by 675.
         /// </summary>
-        public int WindowWidth { get { return s_windowWidth; } set { } }
-        public int WindowHeight { get { return s_windowHeight; } set { } }
+        public int WindowWidth { get { return m_windowWidth; } set { } }
+        public int WindowHeight { get { return m_windowHeight; } set { } }
 
         public string DriverVersionString
         {

@@ -51,10 +51,10 @@ namespace Zalvazo.Branding.Mainstream
         //                              1,000 ms for more
         private const int PROFILE_SCAN_TICK = 1000;	// 1 second
 
-        private int s_selectedProfileIndex = 0;
+        private int m_selectedProfileIndex = 0;
 
-        private TorontoDevice s_device = null;
-        private ProfileItem s_selectedProfileItem = null;
+        private TorontoDevice m_device = null;
+        private ProfileItem m_selectedProfileItem = null;
 
         private bool m_isFavoritesDefault = false;
 
@@ -147,17 +147,17 @@ namespace Zalvazo.Branding.Mainstream
 
         public TorontoDevice Device
         {
-            get { return s_device; }
+            get { return m_device; }
             set
             {
                 // The previous device is closed and disposed before it is replaced. Whoever
                 // supplied it must not use it after it is swapped out.
-                if (s_device != null)
+                if (m_device != null)
                 {
-                    s_device.Close();
-                    s_device.Dispose();
+                    m_device.Close();
+                    m_device.Dispose();
                 }
-                s_device = value;
+                m_device = value;
                 UpdateDevice();
             }
         }
@@ -174,26 +174,26 @@ namespace Zalvazo.Branding.Mainstream
 
         public ProfileItem SelectedProfileItem
         {
-            get { return s_selectedProfileItem; }
+            get { return m_selectedProfileItem; }
             // Setting this enables the programming panel and custom list, and clearing it disables
             // them. DeviceProgrammingSection must be set before this setter runs, because
             // m_programmingSection is not checked for null.
             private set
             {
-                if (s_selectedProfileItem != null)
+                if (m_selectedProfileItem != null)
                 {
-                    s_selectedProfileItem.Selected = false;
+                    m_selectedProfileItem.Selected = false;
                 }
 
-                s_selectedProfileItem = value;
+                m_selectedProfileItem = value;
 
-                if (s_selectedProfileItem != null)
+                if (m_selectedProfileItem != null)
                 {
-                    s_selectedProfileItem.Selected = true;
+                    m_selectedProfileItem.Selected = true;
                     m_programmingSection.IsEnabled = true;
                     m_customCommandList.IsEnabled = true;
 
-                    s_selectedProfileIndex = w_profileStack.Children.IndexOf(s_selectedProfileItem);
+                    m_selectedProfileIndex = w_profileStack.Children.IndexOf(m_selectedProfileItem);
                 }
                 else
                 {
@@ -278,7 +278,7 @@ namespace Zalvazo.Branding.Mainstream
 
         private int SelectedProfileIndex
         {
-            get { return s_selectedProfileIndex; }
+            get { return m_selectedProfileIndex; }
         }
 
         private String LoadedProfile
