@@ -314,16 +314,16 @@ namespace Zalvazo.Branding.Mainstream
 
         private void AddToolTip(object sender, EventArgs args)
         {
-            var _SenderAsCommandReceiver = sender as CommandReceiver;
+            var receiver = sender as CommandReceiver;
 
-            if (_SenderAsCommandReceiver == null) return;
+            if (receiver == null) return;
 
             ToolTip_Command tooltip = new ToolTip_Command();
 
-            tooltip.ImageSource = _SenderAsCommandReceiver.CommandSection.CommandIcon;
-            tooltip.Title = _SenderAsCommandReceiver.CommandSection.CommandName;
+            tooltip.ImageSource = receiver.CommandSection.CommandIcon;
+            tooltip.Title = receiver.CommandSection.CommandName;
 
-            _SenderAsCommandReceiver.ToolTip = 
+            receiver.ToolTip = 
                 new ToolTip 
                 { 
                     Content = tooltip, 
