@@ -223,7 +223,7 @@ namespace Zalvazo.Branding.Mainstream
 
             // Each Initialize registers the handlers once more, so pair it with exactly one
             // Uninitialize.
-            EventsInstance.Events.LanguageChanged.Register(Event_LanguagedChanged);
+            EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
             EventsInstance.Events.EditorClosing.Register(Event_EditorClosing);
         }
 
@@ -233,7 +233,7 @@ namespace Zalvazo.Branding.Mainstream
             if (ViewUninitialized != null)
                 ViewUninitialized(this, null);
 
-            EventsInstance.Events.LanguageChanged.Unregister(Event_LanguagedChanged);
+            EventsInstance.Events.LanguageChanged.Unregister(Event_LanguageChanged);
             EventsInstance.Events.EditorClosing.Unregister(Event_EditorClosing);
         }
 
@@ -417,7 +417,7 @@ namespace Zalvazo.Branding.Mainstream
             m_threadHelper.MakeThreadSafe(def);
         }
 
-        private void Event_LanguagedChanged(NoArgs args)
+        private void Event_LanguageChanged(NoArgs args)
         {
             ApplyLocalizationStrings();
         }

@@ -313,7 +313,7 @@ namespace Zalvazo.Branding.Mainstream
         {
             // Register Events
 
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguagedChanged);
+            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
             ProfileEvents.EventsInstance.Events.NewProfileData.Register(Event_NewProfileData);
             ProfileEvents.EventsInstance.Events.ControlDataChange.Register(Event_ControlDataChanged);
             ProfileEvents.EventsInstance.Events.Command_DeleteProfile.Register(Event_ProfileDeleted);
@@ -342,7 +342,7 @@ namespace Zalvazo.Branding.Mainstream
 
             // Unregister Events
 
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister(Event_LanguagedChanged);
+            ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister(Event_LanguageChanged);
             ProfileEvents.EventsInstance.Events.NewProfileData.Unregister(Event_NewProfileData);
             ProfileEvents.EventsInstance.Events.ControlDataChange.Unregister(Event_ControlDataChanged);
             ProfileEvents.EventsInstance.Events.Command_DeleteProfile.Unregister(Event_ProfileDeleted);
@@ -1570,7 +1570,7 @@ namespace Zalvazo.Branding.Mainstream
 
         #region Event Handlers
 
-        private void Event_LanguagedChanged(NoArgs args)
+        private void Event_LanguageChanged(NoArgs args)
         {
             // Tabs and menu items are rebuilt from the localized grouped-command data before
             // commands are renamed, so GetDefaultCommand finds the new names.
