@@ -171,12 +171,12 @@ namespace Zalvazo.Branding.Mainstream
                 // we have the data check for updates
                 if (!m_getPackageData.IsAlive)
                 {
-                    Event_PackageDataRecieved();
+                    Event_PackageDataReceived();
                 }
             }
         }
 
-        private void Event_PackageDataRecieved()
+        private void Event_PackageDataReceived()
         {
             bool failedToGetData = false;
             if (m_data == null)
@@ -342,7 +342,7 @@ namespace Zalvazo.Branding.Mainstream
             Thread.CurrentThread.Name = "Thread_GetPackageData";
             m_data = PackageUpdater.ReadUpdatePackageData(m_lastDataUrl);
 
-            m_threadHelper.MakeThreadSafe(Event_PackageDataRecieved);
+            m_threadHelper.MakeThreadSafe(Event_PackageDataReceived);
         }
 
         private void Event_SoftwareUpdateButton_Click(object sender, System.Windows.RoutedEventArgs e)
