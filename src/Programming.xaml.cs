@@ -71,15 +71,15 @@ namespace Zalvazo.Branding.Mainstream
         private CommandList m_favorites = null;
 
         private ContextMenu m_commandContextMenu = new ContextMenu();
-        private MenuItem m_addToFavoriates_command = new MenuItem();
+        private MenuItem m_addToFavorites_command = new MenuItem();
 
         private ContextMenu m_favoritesContextMenu = new ContextMenu();
-        private MenuItem m_removeFromFavoriates = new MenuItem();
+        private MenuItem m_removeFromFavorites = new MenuItem();
 
         private ContextMenu m_commandTabContextMenu = new ContextMenu();
 
         private ContextMenu m_customContextMenu = new ContextMenu();
-        private MenuItem m_addToFavoriates_custom = new MenuItem();
+        private MenuItem m_addToFavorites_custom = new MenuItem();
 
         private Style m_menuItemStyle = null;
         private ControlTemplate m_menuItemTemplate = null;
@@ -356,7 +356,7 @@ namespace Zalvazo.Branding.Mainstream
 
             w_deviceList.SelectionChanged -= new SelectionChangedEventHandler(Event_ProductList_SelectionChanged);
 
-            SaveFavoriates();
+            SaveFavorites();
         }
 
         public void Reset()
@@ -510,10 +510,10 @@ namespace Zalvazo.Branding.Mainstream
 
             m_defaultProfileItem.ProfileName = Localize.GalraZoDefault;
 
-            m_addToFavoriates_command.Header = Localize.AddToFavorites;
-            m_addToFavoriates_custom.Header = Localize.AddToFavorites;
+            m_addToFavorites_command.Header = Localize.AddToFavorites;
+            m_addToFavorites_custom.Header = Localize.AddToFavorites;
             
-            m_removeFromFavoriates.Header = Localize.RemoveFromFavorites;
+            m_removeFromFavorites.Header = Localize.RemoveFromFavorites;
 
             m_customCommandList.ApplyLocalizationStrings();
             w_commandEditor.ApplyLocalizationStrings();
@@ -544,12 +544,12 @@ namespace Zalvazo.Branding.Mainstream
 
             m_commandContextMenu.Items.Clear();
 
-            m_addToFavoriates_command.Header = Localize.AddToFavorites;
-            m_addToFavoriates_command.Click += new RoutedEventHandler(Event_AddToFavoriates_Click);
-            m_addToFavoriates_command.Style = m_menuItemStyle;
-            m_addToFavoriates_command.Template = m_menuItemTemplate;
+            m_addToFavorites_command.Header = Localize.AddToFavorites;
+            m_addToFavorites_command.Click += new RoutedEventHandler(Event_AddToFavorites_Click);
+            m_addToFavorites_command.Style = m_menuItemStyle;
+            m_addToFavorites_command.Template = m_menuItemTemplate;
             
-            m_commandContextMenu.Items.Add(m_addToFavoriates_command);
+            m_commandContextMenu.Items.Add(m_addToFavorites_command);
             
             m_commandContextMenu.Style = m_contextMenuStyle;
 
@@ -557,12 +557,12 @@ namespace Zalvazo.Branding.Mainstream
 
             m_favoritesContextMenu.Items.Clear();
 
-            m_removeFromFavoriates.Header = Localize.RemoveFromFavorites;
-            m_removeFromFavoriates.Click += new RoutedEventHandler(Event_RemoveFromFavoriates_Click);
-            m_removeFromFavoriates.Style = m_menuItemStyle;
-            m_removeFromFavoriates.Template = m_menuItemTemplate;
+            m_removeFromFavorites.Header = Localize.RemoveFromFavorites;
+            m_removeFromFavorites.Click += new RoutedEventHandler(Event_RemoveFromFavorites_Click);
+            m_removeFromFavorites.Style = m_menuItemStyle;
+            m_removeFromFavorites.Template = m_menuItemTemplate;
             
-            m_favoritesContextMenu.Items.Add(m_removeFromFavoriates);
+            m_favoritesContextMenu.Items.Add(m_removeFromFavorites);
             
             m_favoritesContextMenu.Style = m_contextMenuStyle;
 
@@ -570,12 +570,12 @@ namespace Zalvazo.Branding.Mainstream
 
             m_customContextMenu.Items.Clear();
 
-            m_addToFavoriates_custom.Header = Localize.AddToFavorites;
-            m_addToFavoriates_custom.Click += new RoutedEventHandler(Event_AddToFavoriates_Click);
-            m_addToFavoriates_custom.Style = m_menuItemStyle;
-            m_addToFavoriates_custom.Template = m_menuItemTemplate;
+            m_addToFavorites_custom.Header = Localize.AddToFavorites;
+            m_addToFavorites_custom.Click += new RoutedEventHandler(Event_AddToFavorites_Click);
+            m_addToFavorites_custom.Style = m_menuItemStyle;
+            m_addToFavorites_custom.Template = m_menuItemTemplate;
             
-            m_customContextMenu.Items.Add(m_addToFavoriates_custom);
+            m_customContextMenu.Items.Add(m_addToFavorites_custom);
             
             m_customContextMenu.Style = m_contextMenuStyle;
 
@@ -821,7 +821,7 @@ namespace Zalvazo.Branding.Mainstream
             if (m_favorites != null)
             {
                 m_favorites.AllowDrop = true;
-                m_favorites.Drop += new DragEventHandler(Event_Favoriates_Drop);
+                m_favorites.Drop += new DragEventHandler(Event_Favorites_Drop);
 
                 foreach (CommandViewer viewer in m_favorites.w_commands.Children)
                 {
@@ -966,7 +966,7 @@ namespace Zalvazo.Branding.Mainstream
 
         private void SetupFavoritesCommandViewer(CommandViewer viewer)
         {
-            viewer.MouseEnter += new MouseEventHandler(Event_ShowDeleteMeAdorner_Favoriates);
+            viewer.MouseEnter += new MouseEventHandler(Event_ShowDeleteMeAdorner_Favorites);
             viewer.MouseLeave += new MouseEventHandler(Event_RemoveDeleteMeAdorner_MouseLeave);
             viewer.ContextMenu = m_favoritesContextMenu;
         }
@@ -992,10 +992,10 @@ namespace Zalvazo.Branding.Mainstream
 
             m_favorites.Add(commandViewer);
 
-            SaveFavoriates();
+            SaveFavorites();
         }
 
-        private void RemoveFromFavoriates(CommandData command)
+        private void RemoveFromFavorites(CommandData command)
         {
             if (command == null)
             {
@@ -1003,7 +1003,7 @@ namespace Zalvazo.Branding.Mainstream
             }
 
             m_favorites.Remove(command);
-            SaveFavoriates();
+            SaveFavorites();
 
             // Removing a favourite can turn a profile command back into a custom one, so the
             // custom tab is rebuilt to show it again.
@@ -1013,7 +1013,7 @@ namespace Zalvazo.Branding.Mainstream
             }
         }
 
-        private void SaveFavoriates()
+        private void SaveFavorites()
         {
             Dictionary<String, List<CommandData>> data = new Dictionary<String, List<CommandData>>();
             List<CommandData> commands = new List<CommandData>();
@@ -1663,7 +1663,7 @@ namespace Zalvazo.Branding.Mainstream
         }
         
         // Favorites
-        private void Event_AddToFavoriates_Click(object sender, EventArgs e)
+        private void Event_AddToFavorites_Click(object sender, EventArgs e)
         {
             MenuItem menuItem = sender as MenuItem;
             ContextMenu ctxMenu = menuItem.Parent as ContextMenu;
@@ -1674,18 +1674,18 @@ namespace Zalvazo.Branding.Mainstream
             }
         }
 
-        private void Event_RemoveFromFavoriates_Click(object sender, RoutedEventArgs e)
+        private void Event_RemoveFromFavorites_Click(object sender, RoutedEventArgs e)
         {
             MenuItem menuItem = sender as MenuItem;
             ContextMenu ctxMenu = menuItem.Parent as ContextMenu;
 
             if (ctxMenu != null)
             {
-                RemoveFromFavoriates( ctxMenu.Tag as CommandData );
+                RemoveFromFavorites( ctxMenu.Tag as CommandData );
             }
         }
 
-        private void Event_Favoriates_Drop(object sender, DragEventArgs e)
+        private void Event_Favorites_Drop(object sender, DragEventArgs e)
         {
             CommandData command = (CommandData)e.Data.GetData(typeof(CommandData));
 
@@ -1706,10 +1706,10 @@ namespace Zalvazo.Branding.Mainstream
             }
         }
 
-        private void Event_ShowDeleteMeAdorner_Favoriates(object sender, MouseEventArgs e)
+        private void Event_ShowDeleteMeAdorner_Favorites(object sender, MouseEventArgs e)
         {
             m_commandViewerShowingDeleteMeAdorner = sender as CommandViewer;
-            m_deleteMeAdorner_Delete = RemoveFromFavoriates;
+            m_deleteMeAdorner_Delete = RemoveFromFavorites;
             ShowDeleteAdoner(m_commandViewerShowingDeleteMeAdorner);
         }
 
