@@ -113,7 +113,7 @@ namespace Zalvazo.Branding.Mainstream
 
         public void CheckForUpdatedPackage(string dataUrl, uint vid, uint pid, Version currentVersion, PackageType packageType)
         {
-            UpdateInfo uareq = new UpdateInfo();
+            UpdateInfo updateRequest = new UpdateInfo();
             PackageUpdater.PackageType subPackageType = PackageUpdater.PackageType.UNKNOWN;
 
             switch (packageType)
@@ -151,13 +151,13 @@ namespace Zalvazo.Branding.Mainstream
                 return;
             }
 
-            uareq.Vid = vid;
-            uareq.Pid = pid;
-            uareq.CurrentVersion = currentVersion;
-            uareq.SubPackageType = subPackageType;
-            uareq.PackageType = packageType;
+            updateRequest.Vid = vid;
+            updateRequest.Pid = pid;
+            updateRequest.CurrentVersion = currentVersion;
+            updateRequest.SubPackageType = subPackageType;
+            updateRequest.PackageType = packageType;
 
-            m_updateRequestList.Add(uareq);
+            m_updateRequestList.Add(updateRequest);
 
             if (0 != String.Compare(m_lastDataUrl, dataUrl, true, System.Globalization.CultureInfo.InvariantCulture))
             {
