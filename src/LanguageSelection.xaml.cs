@@ -58,14 +58,14 @@ namespace Zalvazo.Branding.Mainstream
             // Detaches the handler while selecting in code; otherwise setting SelectedItem would
             // call SetCulture and broadcast a language change that re-enters this method.
             w_languageList.SelectionChanged -= Event_LanguageList_SelectionChanged;
-            foreach(Localization.LanguageInfo lcid in w_languageList.Items)
+            foreach(Localization.LanguageInfo languageInfo in w_languageList.Items)
             {
                 // Items match on LCID; when no item matches the current culture, the selection and
                 // the selected-language label keep their earlier values.
-                if(((CultureInfo)lcid).LCID == CultureInfo.CurrentUICulture.LCID)
+                if(((CultureInfo)languageInfo).LCID == CultureInfo.CurrentUICulture.LCID)
                 {
-                    w_languageList.SelectedItem = lcid;
-                    w_selectedLanguage.Content = ((CultureInfo)lcid).DisplayName.ToUpper();
+                    w_languageList.SelectedItem = languageInfo;
+                    w_selectedLanguage.Content = ((CultureInfo)languageInfo).DisplayName.ToUpper();
                     break;
                 }
             }
@@ -81,11 +81,11 @@ namespace Zalvazo.Branding.Mainstream
         {
             // When the selection changes, set the localization culture to the
             // selected LanguageInfo, then broadcast the localization changed event.
-            Localization.LanguageInfo lcid = w_languageList.SelectedItem as Localization.LanguageInfo;
+            Localization.LanguageInfo languageInfo = w_languageList.SelectedItem as Localization.LanguageInfo;
             
             // The selected item is assumed to be a LanguageInfo; the cast to CultureInfo works
             // through a conversion on LanguageInfo.
-            Localization.Language.SetCulture((CultureInfo)lcid);
+            Localization.Language.SetCulture((CultureInfo)languageInfo);
             EventsInstance.Events.LanguageChanged.Broadcast(new NoArgs());
         }
 
