@@ -1779,9 +1779,9 @@ namespace Zalvazo.Branding.Mainstream
 
         private void Event_CommandsTabItem_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            foreach (Object obj in m_commandTabContextMenu.Items)
+            foreach (Object item in m_commandTabContextMenu.Items)
             {
-                MenuItem menuItem = obj as MenuItem;
+                MenuItem menuItem = item as MenuItem;
                 if (menuItem != null && menuItem .Tag != null )
                 {
                     TabItem tabItem = menuItem.Tag as TabItem;
