@@ -440,7 +440,7 @@ namespace Zalvazo.Branding.Mainstream
             m_profileScanTimer.Start();
         }
 
-        public void ShowDeleteAdoner(UIElement element)
+        public void ShowDeleteAdorner(UIElement element)
         {
             AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(element);
             if (adornerLayer == null)
@@ -451,7 +451,7 @@ namespace Zalvazo.Branding.Mainstream
             // A marker still shown from an earlier enter is taken away first, so only one is shown.
             if (m_deleteMeAdorner != null)
             {
-                RemoveDeleteAdoner(m_deleteMeAdorner.AdornedElement);
+                RemoveDeleteAdorner(m_deleteMeAdorner.AdornedElement);
             }
 
             m_deleteMeAdorner = new DeleteMeAdorner(element);
@@ -463,7 +463,7 @@ namespace Zalvazo.Branding.Mainstream
 
         }
         
-        public void RemoveDeleteAdoner(UIElement element)
+        public void RemoveDeleteAdorner(UIElement element)
         {
             if (element == null)
             {
@@ -553,7 +553,7 @@ namespace Zalvazo.Branding.Mainstream
             
             m_commandContextMenu.Style = m_contextMenuStyle;
 
-            // Favoriates Tab Context Menu
+            // Favorites Tab Context Menu
 
             m_favoritesContextMenu.Items.Clear();
 
@@ -755,7 +755,7 @@ namespace Zalvazo.Branding.Mainstream
         {
             AddDefaultGroupedCommands();
 
-            // Add Favoriates
+            // Add Favorites
 
             if (System.IO.File.Exists(FavoritesFullFilename))
             {
@@ -1702,7 +1702,7 @@ namespace Zalvazo.Branding.Mainstream
             {
                 m_commandViewerShowingDeleteMeAdorner = viewer;
                 m_deleteMeAdorner_Delete = RemoveFromCustom;
-                ShowDeleteAdoner(m_commandViewerShowingDeleteMeAdorner);
+                ShowDeleteAdorner(m_commandViewerShowingDeleteMeAdorner);
             }
         }
 
@@ -1710,7 +1710,7 @@ namespace Zalvazo.Branding.Mainstream
         {
             m_commandViewerShowingDeleteMeAdorner = sender as CommandViewer;
             m_deleteMeAdorner_Delete = RemoveFromFavorites;
-            ShowDeleteAdoner(m_commandViewerShowingDeleteMeAdorner);
+            ShowDeleteAdorner(m_commandViewerShowingDeleteMeAdorner);
         }
 
         private void Event_RemoveDeleteMeAdorner_MouseLeave(object sender, MouseEventArgs e)
@@ -1722,7 +1722,7 @@ namespace Zalvazo.Branding.Mainstream
                 return;
             }
 
-            RemoveDeleteAdoner(m_commandViewerShowingDeleteMeAdorner);
+            RemoveDeleteAdorner(m_commandViewerShowingDeleteMeAdorner);
             m_commandViewerShowingDeleteMeAdorner = null;
         }
 
@@ -1752,7 +1752,7 @@ namespace Zalvazo.Branding.Mainstream
                 return;
             }
 
-            RemoveDeleteAdoner(m_commandViewerShowingDeleteMeAdorner);
+            RemoveDeleteAdorner(m_commandViewerShowingDeleteMeAdorner);
         }
 
         // Tab Events
